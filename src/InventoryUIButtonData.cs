@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class InventoryUIButtonData : MonoBehaviour {
+    public WeaponInfo.weaponCategory category;
+}

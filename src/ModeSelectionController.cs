@@ -1,0 +1,146 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Hyper.ProTutor;
+using UnityEngine.SceneManagement;
+using GameAnalyticsSDK;
+using Tapdaq;
+
+public class ModeSelectionController : MonoBehaviour
+{
+
+    // # Variables
+
+    public GameObject onlineBtn;
+
+    public TransitionScale scale;
+
+    public GameObject GemsScreen;
+    
+    public Text gemsCount;
+    public Text CoinsCount;
+
+    public GameObject RewardScreen;
+
+    public Text gemsText;
+
+    public Text AdBtnText;
+
+    private bool isRewardedAdRequestSent;
+
+    static System.Action xp;
+
+    // # Methods
+
+    // Use this for initialization
+    void Start()
+    {
+        gemsCount.text = PreferenceManager.getGems().ToString();
+        CoinsCount.text = PlayerPrefs.GetInt("TotalCoins", 0).ToString();
+        GAManager.Instance.LogDesignEvent("ModeSelection:Start");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public void OnPlay()
+    {
+        // Online play costs 100 gems. Without enough, the gems screen slides in instead of loading
+        // the Photon scene.
+        if (PreferenceManager.getGems()>=100)
+        {
+            PreferenceManager.setGems(PreferenceManager.getGems()-100);
+			GAManager.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "USM", "Start", "ModeSelectionOnline", 0);
+			GAManager.Instance.LogDesignEvent("ModeSelection:Online");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Photon");
+        }
+        else
+        {
+            GemsScreen.SetActive(true);
+            LeanTween.moveLocalY(GemsScreen, 0, 1f);
+        }
+        // Cleared in both branches.
+        GameConstants.isTutorialMode = false;
+    }
+
+    public void OnPlayOffline()
+    {
+        MenuManager.Instance.LoadMenu(MenuManager.MenuStates.LEVELSELECTION);
+		GameConstants.isTutorialMode = true;
+		GAManager.Instance.LogDesignEvent("ModeSelection:Offline");
+    }
+
+    public void ScaleBtn()
+    {
+        scale.enabled = false;
+    }
+
+    public void WatchAd()
+    {
+        if (TapdaqManager.Instance.IsRewardedAdReady())
+        {
+           TapdaqManager.Instance.ShowRewardedVideo(AddGems);
+			GAManager.Instance.LogDesignEvent("GetGems:WatchVideo:Show");
+        }
+        else
+        {
+            // Only one rewarded-ad load is requested per screen instance; later presses only show
+            // the message.
+            if (!isRewardedAdRequestSent)
+            {
+                TapdaqManager.Instance.LoadAd(AdTypes.Rewarded);
+                isRewardedAdRequestSent = true;
+            }
+			GAManager.Instance.LogDesignEvent("GetGems:WatchVideo:NotAvailable");
+            AdBtnText.text = "Ad not Available";
+            Invoke("DisableText", 1f);
+        }
+    }
+
+    public void InAppBtn()
+    {
+        InAppHandler.Purchase_Gems();
+		GAManager.Instance.LogDesignEvent("GetGems:IAP:Clicked");
+        // The success handler sets GemsIAP so the reward screen shows the purchase amount.
+        InAppHandler.InAppSuccess += (() => {
+            gemsCount.text = PreferenceManager.getGems().ToString();
+            MenuManager.Instance.LoadRewardScreen();
+            PlayerPrefs.SetInt("GemsIAP", 1);
+
+			GAManager.Instance.LogDesignEvent("GetGems:IAP:Success");
+        });
+        InAppHandler.InAppFailed += (() => {
+			GAManager.Instance.LogDesignEvent("GetGems:IAP:Failed");
+        });
+    }
+
+    public void OnBack(bool flag=false)
+    {
+        // Slides this screen to local Y -1227 and makes the online button pressable again.
+        LeanTween.moveLocalY(gameObject, -1227, 1);
+
+        FindObjectOfType<CharacterSelectionController>().OnlineBtn.GetComponent<Button>().interactable = true;
+
+		// flag is true when closing after a reward, so no cancel event is logged.
+		if (!flag)
+		{
+			GAManager.Instance.LogDesignEvent("GetGems:Cancel");
+		}
+    }
+
+    /// <summary>
+    /// Rewarded-video callback: adds 100 gems, requests the next rewarded ad, shows the reward
+    /// screen, then closes this one.
+    /// </summary>
+    public void AddGems(TDVideoReward reward)
+    {
+        // Set before LoadRewardScreen so the reward screen finds it when it starts.
+        PlayerPrefs.SetInt("WatchAdd", 1);
+        PreferenceManager.setGems(PreferenceManager.getGems() + 100);
+        FindObjectOfType<CharacterSelectionController>().UpdateGems();
+        TapdaqManager.Instance.LoadAd(AdTypes.Rewarded);
+        MenuManager.Instance.LoadRewardScreen();
+        OnBack(true);
+    }
+}
