@@ -164,6 +164,7 @@ public class AiController : MonoBehaviour
         {
             target = GameObject.FindGameObjectWithTag("Player");
         }
+        playerAnimatorController = target.GetComponent<PlayerAnimatorController>();
 
 		distance = Vector3.Distance (transform.position, target.transform.position);
 		CheckPlayerRange ();
@@ -621,8 +622,9 @@ public class AiController : MonoBehaviour
     {
         JalriTec.GameUtils.EnemyBulletDamage(GetComponent<JalriTec.Stats>(), 5.0f);
 
-        if (botStats.health <= 0)
+        if (botStats.health <= 0 && !isDead)
         {
+            isDead = true;
 
             GetComponent<BotBehaviorController>().iAmDied();
 

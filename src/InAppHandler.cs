@@ -195,7 +195,7 @@ public class InAppHandler : MonoBehaviour
         // This is raised for every failure, including Already Owned, before any restore result
         // arrives.
         InAppFailed();
-        InAppFailed += delegate { };
+        InAppFailed = delegate { };
         SingeltonBase<MenuManager>.Instance.DestroyIAPScreen();
 
     }

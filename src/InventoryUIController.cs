@@ -86,6 +86,8 @@ public class InventoryUIController : MonoBehaviour {
 			// duplicate sets this flag too; WeaponInfo reads it as soon as this call returns.
 			return;
 		}
+		// A slot was found, so a flag left by an earlier full or duplicate pickup is cleared.
+		ammoController.IsInventoryFull = false;
 		
 		InventoryGunController gunControl = (InventoryGunController)FindObjectOfType (typeof(InventoryGunController));
 		

@@ -182,8 +182,8 @@ public class LevelController : MonoBehaviour
             }
 
             // Checked every frame, so the level object is hidden again on each pass while health
-            // stays at 0 or below.
-            if(playerHealth.health <= 0)
+            // stays at 0 or below. Only levels 1 to 10 have an entry in levels.
+            if(playerHealth.health <= 0 && GameConstants.selectedLevel <= 10)
             {
                 levels[GameConstants.selectedLevel - 1].SetActive(false);
             }

@@ -98,6 +98,11 @@ public class ModeSelectionController : MonoBehaviour
         }
     }
 
+    public void DisableText()
+    {
+        AdBtnText.text = string.Empty;
+    }
+
     public void InAppBtn()
     {
         InAppHandler.Purchase_Gems();

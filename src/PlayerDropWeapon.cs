@@ -54,6 +54,11 @@ public class PlayerDropWeapon : MonoBehaviour {
 		
 	}
 	
+	[PunRPC]
+	public void DropWeaponRPC(string data){
+		DropWeapon(JsonController.GetValueFromJSON<WeaponInfo.weaponName>(data));
+	}
+
 	public void DropWeapon(WeaponInfo.weaponName WpnName){
 		
 		// The same lookup as in ResetDate, for a drop that happens before Start.

@@ -14,3 +14,10 @@ namespace JalriTec
     public delegate void UserDataFunc(System.Object userData);
     public delegate void VoidFunc();
 }
+
+namespace JalriTec
+{
+    public class Projectile : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Spawn points of the progressive levels' enemies.
+/// </summary>
+public class EnemiesSpawnPoints : PlanPoints
+{
+}

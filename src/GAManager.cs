@@ -1,0 +1,22 @@
+using GameAnalyticsSDK;
+
+/// <summary>
+/// Hands the game's analytics events to the analytics SDK.
+/// </summary>
+public class GAManager : SingeltonBase<GAManager>
+{
+    public void LogDesignEvent(string eventName)
+    {
+        GameAnalytics.NewDesignEvent(eventName);
+    }
+
+    public void LogProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03, int score)
+    {
+        GameAnalytics.NewProgressionEvent(status, progression01, progression02, progression03, score);
+    }
+
+    public void LogBusinessEvent(int amount, string itemType, string itemId, string receipt, string signature)
+    {
+        GameAnalytics.NewBusinessEvent("USD", amount, itemType, itemId, "Shop", receipt, signature);
+    }
+}

@@ -1,0 +1,7 @@
+namespace JalriTec
+{
+	public enum BodyParts
+	{
+		None
+	}
+}

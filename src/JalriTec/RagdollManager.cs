@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JalriTec
+{
+	public class RagdollManager : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerFallAnimationControl : MonoBehaviour
+{
+    public GameObject parachute;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerInputController : MonoBehaviour
+{
+    public bool isLocal;
+}

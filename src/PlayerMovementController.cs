@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerMovementController : MonoBehaviour
+{
+    public GameObject autoAim;
+}
