@@ -251,8 +251,9 @@ public static class GameScenes
             {
                 GameObject button = Child(root, "Level" + (i + 1));
                 button.AddComponent<Image>();
-                levels.lockBtn[i] = Child(button, "Lock");
-                levels.lvlNum[i] = Child(button, "Number", false);
+                // Level 1 is always open: its lock hidden, its number shown.
+                levels.lockBtn[i] = Child(button, "Lock", i > 0);
+                levels.lvlNum[i] = Child(button, "Number", i == 0);
             }
             levels.LoadingImage = Child(root, "LoadingImage", false);
             levels.selectedSprit = new Sprite("selected");
@@ -294,6 +295,9 @@ public static class GameScenes
         CharacterInfoManager characters = new GameObject("CharacterInfoManager").AddComponent<CharacterInfoManager>();
         characters.characters = CharacterNames.Select(name => new CharacterInfo { Player = Resources.Load(name) as GameObject }).ToArray();
         new GameObject("InAppHandler").AddComponent<InAppHandler>();
+        // LevelSelectionController.OnInfinite hides the TutorialScript's leaderboard panel.
+        TutorialScript tutorial = new GameObject("Tutorial").AddComponent<TutorialScript>();
+        tutorial.LeaderBoard = Child(tutorial.gameObject, "LeaderBoard", false);
     }
 
     /// <summary>
