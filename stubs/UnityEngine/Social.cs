@@ -82,6 +82,13 @@ namespace UnityEngine
 
         public static double Progress(string id) { return progress.TryGetValue(id, out double p) ? p : 0; }
 
+        // Tests only: another player's score on a board.
+        public static void AddScoreForTest(string board, string userID, long score)
+        {
+            if (!boards.TryGetValue(board, out var scores)) boards[board] = scores = new Dictionary<string, long>();
+            scores[userID] = score;
+        }
+
         static IScore[] Ranked(string board)
         {
             if (!boards.TryGetValue(board, out var scores)) return new IScore[0];
