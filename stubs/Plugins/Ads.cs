@@ -1,4 +1,4 @@
-// Stand-in for the Tapdaq and AdMob ad plug-ins: no ad network; ads are printed and calls recorded.
+// Stand-in for the ad plug-ins (Tapdaq and the ad handlers): no ad network; ads are printed and calls recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
