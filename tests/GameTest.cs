@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,15 +12,19 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    // The game's static fields as first set; a type initializer runs only once, so they are put back for each test.
+    static readonly (FieldInfo, object)[] defaults = typeof(GameConstants).Assembly.GetTypes()
+        .Where(type => !type.ContainsGenericParameters)
+        .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(field => !field.IsLiteral && !field.IsInitOnly)
+        .Select(field => (field, field.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         Host.Reset();
-        foreach (Type type in typeof(GameConstants).Assembly.GetTypes())
+        foreach (var (field, value) in defaults)
         {
-            if (!type.ContainsGenericParameters && type.TypeInitializer != null)
-            {
-                type.TypeInitializer.Invoke(null, null);
-            }
+            field.SetValue(null, value);
         }
         GameScenes.Register();
     }
