@@ -428,6 +428,9 @@ public static class GameScenes
         return level;
     }
 
+    /// <summary>
+    /// The offline match: the player's spawn point and the ten offline bots.
+    /// </summary>
     static void OffLineModeScene()
     {
         MainMenuManger manager = GameHud();
@@ -438,6 +441,11 @@ public static class GameScenes
         match.miniMap = Object.FindObjectOfType<bl_MiniMap>();
         match.enemyCount = Label(manager.hud, "EnemyCount");
         match.killCount = Label(manager.hud, "KillCount");
+        // The match's fixed 10 enemies, in a row ahead of the player.
+        for (int i = 0; i < 10; i++)
+        {
+            Object.Instantiate(Resources.Load("Enemy") as GameObject, new Vector3(i * 3f - 13.5f, 0f, 20f), Quaternion.identity);
+        }
     }
 
     /// <summary>
