@@ -1,6 +1,6 @@
 using System;
+using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -12,32 +12,19 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    // The game's static fields as first set; a type initializer runs only once, so they are put back for each test.
+    static readonly (FieldInfo, object)[] defaults = typeof(GameConstants).Assembly.GetTypes()
+        .Where(type => !type.ContainsGenericParameters)
+        .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(field => !field.IsLiteral && !field.IsInitOnly)
+        .Select(field => (field, field.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         Host.Reset();
-        // Every static field back to its default, then the type initializers run again (ConstructorInfo.Invoke
-        // does not rerun an initializer that has run, so each is called from a dynamic method).
-        foreach (Type type in typeof(GameConstants).Assembly.GetTypes())
+        foreach (var (field, value) in defaults)
         {
-            if (type.ContainsGenericParameters)
-            {
-                continue;
-            }
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!field.IsLiteral && !field.IsInitOnly)
-                {
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                }
-            }
-            if (type.TypeInitializer != null)
-            {
-                DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
-                ILGenerator il = rerun.GetILGenerator();
-                il.Emit(OpCodes.Call, type.TypeInitializer);
-                il.Emit(OpCodes.Ret);
-                rerun.Invoke(null, null);
-            }
+            field.SetValue(null, value);
         }
         GameScenes.Register();
     }
