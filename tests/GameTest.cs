@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +15,28 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Reset();
+        // Every static field back to its default, then the type initializers run again (ConstructorInfo.Invoke
+        // does not rerun an initializer that has run, so each is called from a dynamic method).
         foreach (Type type in typeof(GameConstants).Assembly.GetTypes())
         {
-            if (!type.ContainsGenericParameters && type.TypeInitializer != null)
+            if (type.ContainsGenericParameters)
             {
-                type.TypeInitializer.Invoke(null, null);
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            if (type.TypeInitializer != null)
+            {
+                DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                rerun.Invoke(null, null);
             }
         }
         GameScenes.Register();
