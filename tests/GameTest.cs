@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,15 +13,21 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    static Dictionary<FieldInfo, object> initialStatics;
+
     protected GameTest()
     {
         Host.Reset();
-        foreach (Type type in typeof(GameConstants).Assembly.GetTypes())
+        // Invoking a type initializer again does not rerun it here, so the game's static fields are taken as
+        // the process started them, once, and put back before each test.
+        initialStatics ??= typeof(GameConstants).Assembly.GetTypes()
+            .Where(type => !type.ContainsGenericParameters)
+            .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(field => !field.IsLiteral && !field.IsInitOnly)
+            .ToDictionary(field => field, field => field.GetValue(null));
+        foreach (KeyValuePair<FieldInfo, object> field in initialStatics)
         {
-            if (!type.ContainsGenericParameters && type.TypeInitializer != null)
-            {
-                type.TypeInitializer.Invoke(null, null);
-            }
+            field.Key.SetValue(null, field.Value);
         }
         GameScenes.Register();
     }
