@@ -196,6 +196,7 @@ public static class GameScenes
         drop.inventoryGunController = guns;
         drop.m_audio = ai.m_AudioMan;
 
+        root.AddComponent<Player>();
         PlayerBehaviorController behavior = root.AddComponent<PlayerBehaviorController>();
         behavior.name = Child<TextMesh>(root, "Name");
         behavior.orbitCamera = Child<Camera>(root, "OrbitCamera");
@@ -466,7 +467,10 @@ public static class GameScenes
         area.stormEyeTimer = Label(manager.hud, "StormTimer");
         area.transitionScale = area.stormEyeTimer.gameObject.AddComponent<TransitionScale>();
         area.transitionScale.enabled = false;
-        storm.AddComponent<StormEyeController>().changeArea = area;
+        StormEyeController stormEye = storm.AddComponent<StormEyeController>();
+        stormEye.changeArea = area;
+        // A step every 30 s: the 20 s shrink (20 by 0.1 each 0.1 s), then the 10 s rest.
+        stormEye.waitTime = 30f;
         HealthDecremental damage = storm.AddComponent<HealthDecremental>();
         damage.changeArea = area;
         damage.colors = new[] { Color.red, Color.white };
