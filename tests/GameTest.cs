@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,10 +16,19 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         foreach (Type type in typeof(GameConstants).Assembly.GetTypes())
         {
-            if (!type.ContainsGenericParameters && type.TypeInitializer != null)
+            if (type.ContainsGenericParameters)
             {
-                type.TypeInitializer.Invoke(null, null);
+                continue;
             }
+            // Fields without an initializer keep their value through the initializer: default them first.
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            type.TypeInitializer?.Invoke(null, null);
         }
         GameScenes.Register();
     }
