@@ -51,6 +51,8 @@ public class ModeSelectionController : MonoBehaviour
         if (PreferenceManager.getGems()>=100)
         {
             PreferenceManager.setGems(PreferenceManager.getGems()-100);
+            // Missions and the offline match leave offline mode set; the online match is not offline.
+            GameConstants.isOffLineMode = false;
 			GAManager.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "USM", "Start", "ModeSelectionOnline", 0);
 			GAManager.Instance.LogDesignEvent("ModeSelection:Online");
             UnityEngine.SceneManagement.SceneManager.LoadScene("Photon");

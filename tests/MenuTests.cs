@@ -67,13 +67,14 @@ public class MenuTests : GameTest
         Open(5, gems, play: true);
         var mode = Find<ModeSelectionController>();
         Assert.Equal(gems + " 30", mode.gemsCount.text + " " + mode.CoinsCount.text);
-        GameConstants.isTutorialMode = true;
+        GameConstants.isTutorialMode = GameConstants.isOffLineMode = true;
         mode.OnPlay();
         Assert.Equal(gems < 100, mode.GemsScreen.activeSelf);
         Host.Frame();
         Assert.Equal(left, PreferenceManager.getGems());
         Assert.Equal(scene, Scene);
         Assert.False(GameConstants.isTutorialMode);
+        Assert.Equal(gems < 100, GameConstants.isOffLineMode);
     }
 
     [Fact]
