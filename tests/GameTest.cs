@@ -1,4 +1,5 @@
 using System;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +18,12 @@ public abstract class GameTest : IDisposable
         {
             if (!type.ContainsGenericParameters && type.TypeInitializer != null)
             {
-                type.TypeInitializer.Invoke(null, null);
+                // ConstructorInfo.Invoke only makes sure a static constructor has run; a call in IL runs it again.
+                var rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
             }
         }
         GameScenes.Register();
