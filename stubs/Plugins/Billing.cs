@@ -36,6 +36,16 @@ namespace Prime31
         public static event Action<GooglePurchase> purchaseSucceededEvent;
 #pragma warning restore CS0067
 
+        // A reset ends the process: the handlers of the old engine's objects are no longer subscribed.
+        static GoogleIABManager()
+        {
+            Host.OnReset += () =>
+            {
+                billingSupportedEvent = null; queryInventorySucceededEvent = null; purchaseCompleteAwaitingVerificationEvent = null;
+                purchaseFailedEvent = null; consumePurchaseSucceededEvent = null; consumePurchaseFailedEvent = null;
+            };
+        }
+
         internal static void RaiseBillingSupported() => billingSupportedEvent?.Invoke();
         internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) =>
             queryInventorySucceededEvent?.Invoke(purchases, skus);
