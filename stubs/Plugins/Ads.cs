@@ -11,7 +11,6 @@ namespace Tapdaq
     {
         public string name = "Gems";
         public int amount = 100;
-        public bool rewardValid = true;
     }
 }
 

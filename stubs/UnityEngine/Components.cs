@@ -38,7 +38,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public Dictionary<int, float> floats = new Dictionary<int, float>();
         public Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        public List<string> triggers = new List<string>();
         public string currentState;
 
         internal override void AfterCopy()
@@ -55,7 +54,6 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }
-        public void SetTrigger(string name) { triggers.Add(name); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f)
         {
             currentState = stateName;
@@ -77,20 +75,17 @@ namespace UnityEngine
     {
         public int intParameter;
         public float floatParameter;
-        public string stringParameter = "";
     }
 
     public class StateMachineBehaviour : Object
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
-        public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
 
         public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
@@ -99,13 +94,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
     }
 
     public class SphereCollider : Collider

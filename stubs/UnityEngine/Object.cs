@@ -14,7 +14,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name; }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
@@ -29,7 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
 
         public static void Destroy(Object obj) { Host.QueueDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -105,7 +103,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartRoutine(this, routine, true); }
         public void StopCoroutine(Coroutine routine) { if (!(routine is null)) routine.done = true; }
-        public void StopAllCoroutines() { Host.StopRoutines(this); }
     }
 
     public class YieldInstruction { }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return fixedStep; } set { fixedStep = value; } }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
         public static float time { get { return (float)now; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
         public static int frameCount { get { return frames; } }
 
         internal static void BeginFrame(float frameTime)
@@ -63,22 +62,11 @@ namespace UnityEngine
             string v = Get(key, 'i');
             return v != null && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, 'f');
-            return v != null && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 
         public static void SetInt(string key, int value) { Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, "s:" + (value ?? "")); }
 
         public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
         public static void DeleteKey(string key) { Load(); values.Remove(key); Save(); }
-        public static void DeleteAll() { Load(); values.Clear(); Save(); }
 
         public static void Save()
         {
