@@ -1,7 +1,7 @@
-// The start: does Unity's part (scenes, prefabs, the frame loop) and then plays as a player would: Play on
-// the main menu, the next mission from its start, an AK47 picked up on the way, fire held at the enemies until
-// the mission is complete, the level-end tally, then Next. Progress is kept in progress.prefs beside the
-// program, so the next run plays the next level.
+// The start: does Unity's part (scenes, prefabs, the frame loop) and then plays as a player would: Play on the
+// main menu, the next mission from its start, an AK47 picked up on the way, the HUD's fire button held at the
+// enemies until the mission is complete, the level-end tally, then Next. Progress is kept in progress.prefs
+// beside the program, so the next run plays the next level.
 using System;
 using System.IO;
 using UnityEngine;
@@ -36,13 +36,13 @@ public static class Program
         pickup.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
         Console.WriteLine("Picked up " + pickup.name + ", ammo " + player.GetComponent<AmmoController>().AmmoCount);
 
-        InventoryGunController gun = player.GetComponent<InventoryGunController>();
+        HudContol hud = Object.FindObjectOfType<HudContol>();
         for (float held = 0f; GameConstants.aliveCount > 0 && held < 30f; held += 0.2f)
         {
-            gun.firingStatus(true);
+            hud.OnFiringButtonDown();
             Host.Run(0.2f);
         }
-        gun.firingStatus(false);
+        hud.OnFiringButtonUp();
         Console.WriteLine("Enemies left " + GameConstants.aliveCount + ", kills " + GameConstants.playerKillCount);
 
         LevelCompleteController tally = null;

@@ -1,51 +1,87 @@
 using UnityEngine;
 
 /// <summary>
-/// The HUD buttons. Each Up handler releases its action for the local player, when there is one.
+/// The HUD buttons. Each Down handler presses its action for the local player, and each Up handler
+/// releases it, when there is one.
 /// </summary>
 public class HudContol : MonoBehaviour
 {
     public Transform playerHealth;
 
+    public void OnPunchDown()
+    {
+        SetAnimatorFlag("Punch", true);
+    }
+
     public void OnPunchUp()
     {
-        ReleaseAnimatorFlag("Punch");
+        SetAnimatorFlag("Punch", false);
+    }
+
+    public void OnJumpButtonDown()
+    {
+        SetAnimatorFlag("Jump", true);
     }
 
     public void OnJumpButtonUp()
     {
-        ReleaseAnimatorFlag("Jump");
+        SetAnimatorFlag("Jump", false);
+    }
+
+    public void OnDiveDown()
+    {
+        SetAnimatorFlag("Dive", true);
     }
 
     public void OnDiveUp()
     {
-        ReleaseAnimatorFlag("Dive");
+        SetAnimatorFlag("Dive", false);
+    }
+
+    public void OnFiringButtonDown()
+    {
+        SetFiring(true);
     }
 
     public void OnFiringButtonUp()
     {
-        GameObject player = GameObject.FindGameObjectWithTag("Player");
-        if (player != null)
-        {
-            player.GetComponent<InventoryGunController>().firingStatus(false);
-        }
+        SetFiring(false);
+    }
+
+    public void OnBlockDown()
+    {
+        SetBlock(true);
     }
 
     public void OnBlockUp()
     {
-        GameObject player = GameObject.FindGameObjectWithTag("Player");
-        if (player != null)
-        {
-            player.GetComponent<PlayerAnimatorController>().block = false;
-        }
+        SetBlock(false);
     }
 
-    private void ReleaseAnimatorFlag(string flag)
+    private void SetFiring(bool isFiring)
     {
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         if (player != null)
         {
-            player.GetComponent<Animator>().SetBool(flag, false);
+            player.GetComponent<InventoryGunController>().firingStatus(isFiring);
+        }
+    }
+
+    private void SetBlock(bool block)
+    {
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        if (player != null)
+        {
+            player.GetComponent<PlayerAnimatorController>().block = block;
+        }
+    }
+
+    private void SetAnimatorFlag(string flag, bool value)
+    {
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        if (player != null)
+        {
+            player.GetComponent<Animator>().SetBool(flag, value);
         }
     }
 }

@@ -90,18 +90,21 @@ public class CombatTests : GameTest
         Assert.Equal(onlineKills, PlayerPrefs.GetInt("AchievementONLINEKILLS"));
     }
 
-    [Theory]
-    [InlineData(true, 100)]
-    [InlineData(false, 0)]
-    public void PlayerIgnoresABlockedHitAndDiesAtZero(bool block, int health)
+    [Fact]
+    public void HeldBlockIgnoresABotsHitAndItsReleaseEndsIt()
     {
         var bot = Offline(1.5f);
-        player.GetComponent<PlayerAnimatorController>().block = block;
+        var hud = Find<HudContol>();
         bot.SendMessage("OnTriggerEnter", Body);
         Host.Frame();
+        hud.OnBlockDown();
         bot.SendMessage("AttackHitEvent", new AnimationEvent { intParameter = 2, floatParameter = 100f });
-        Assert.Equal(health, Health);
-        Assert.Equal(!block, MenuManager.Instance.currentState == MenuManager.MenuStates.POPUP);
+        Assert.Equal(100, Health);
+        Assert.Null(Find<PopUpController>());
+        hud.OnBlockUp();
+        bot.SendMessage("AttackHitEvent", new AnimationEvent { intParameter = 2, floatParameter = 100f });
+        Assert.Equal(0, Health);
+        Assert.NotNull(Find<PopUpController>());
     }
 
     [Fact]
@@ -127,13 +130,13 @@ public class CombatTests : GameTest
         var ammo = player.GetComponent<AmmoController>();
         int Rounds() => ammo.AmmoCount + ammo.RocketAmmo + ammo.GernadeAmmo;
         int rounds = Rounds();
-        guns.firingStatus(true);
+        Find<HudContol>().OnFiringButtonDown();
         Assert.True(guns.gun.activeSelf);
         Assert.True(guns.fireController.firingSound.isPlaying);
         Assert.Equal(rounds - 1, Rounds());
         Assert.Equal(health, bot.botStats.health);
         GameConstants.isReload = reloading;
-        guns.firingStatus(false);
+        Find<HudContol>().OnFiringButtonUp();
         Assert.Equal(reloading, guns.gun.activeSelf);
         Assert.Equal(!reloading, guns.akModel.activeSelf);
     }
@@ -254,7 +257,7 @@ public class CombatTests : GameTest
         var guns = Armed();
         var ammo = player.GetComponent<AmmoController>();
         ammo.AmmoCount = rounds;
-        guns.firingStatus(true);
+        Find<HudContol>().OnFiringButtonDown();
         Assert.Equal(rounds > 0, guns.fireController.firingSound.isPlaying);
         Assert.Equal(100, bot.botStats.health);
         Assert.Equal(0, ammo.AmmoCount);

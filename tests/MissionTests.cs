@@ -76,7 +76,7 @@ public class MissionTests : GameTest
         LevelController mission = Mission(5, 4);
         Host.Run(7f);
         InventoryGunController gun = Player.GetComponent<InventoryGunController>();
-        gun.firingStatus(true);
+        Find<HudContol>().OnFiringButtonDown();
         KillEnemies();
         Host.Run(3f);
         BoatController boat = Find<BoatController>();

@@ -128,7 +128,7 @@ public class WeaponTests : GameTest
         Assert.False(ammo.playerHasAssult);
         Assert.Equal(0, ammo.AmmoCount);
         InventoryGunController guns = player.GetComponent<InventoryGunController>();
-        guns.firingStatus(false);
+        Find<HudContol>().OnFiringButtonUp();
         Assert.False(guns.akModel.activeSelf);
         Assert.Equal(falling, Find<SmoothFollow2>().RotationY != 0f);
         Assert.Equal(!falling, player.transform.eulerAngles.y != 0f);
