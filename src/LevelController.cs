@@ -332,7 +332,9 @@ public class LevelController : MonoBehaviour
 
     public void StartProgressiveLevel()
     {
+        GameConstants.isLevelcomplete = true;
         SpawnPlayer();
+        StartCoroutine(EnableTimer());
     }
 
     public void SpawnPlayer()

@@ -23,16 +23,16 @@ public class LevelSelectionController : MonoBehaviour
     {
         int levelsPlayed = PreferenceManager.getLevelsPlayed();
 
-        // Indexes 1 to levelsPlayed are unlocked, so lockBtn and lvlNum need levelsPlayed + 1
-        // entries.
-        for (int i = 1; i <= levelsPlayed; i++)
+        // Indexes 1 to levelsPlayed are unlocked, up to the last button.
+        int lastUnlocked = Mathf.Min(levelsPlayed, lockBtn.Length - 1);
+        for (int i = 1; i <= lastUnlocked; i++)
         {
             lockBtn[i].SetActive(false);
             lvlNum[i].SetActive(true);
         }
 
-        // The entry at index levelsPlayed gets the highlight sprite.
-        lockBtn[levelsPlayed].GetComponentInParent<Image>().sprite = selectedSprit;
+        // The entry at index levelsPlayed, or the last button past it, gets the highlight sprite.
+        lockBtn[lastUnlocked].GetComponentInParent<Image>().sprite = selectedSprit;
 
         if(PreferenceManager.getLevelsPlayed() >= 10)
         {

@@ -106,6 +106,7 @@ public class MenuTests : GameTest
     [InlineData(0, 2, false)]
     [InlineData(9, 10, true)]
     [InlineData(10, 11, true)]
+    [InlineData(11, 11, true)]
     public void LevelSelectionUnlocksPlayedLevelsAndInfinityAtTen(int played, int level, bool loads)
     {
         Open(played);
@@ -117,7 +118,7 @@ public class MenuTests : GameTest
             Assert.Equal(i > played, levels.lockBtn[i].activeSelf);
             Assert.Equal(i <= played, levels.lvlNum[i].activeSelf);
         }
-        Assert.Same(levels.selectedSprit, levels.lockBtn[played].GetComponentInParent<Image>().sprite);
+        Assert.Same(levels.selectedSprit, levels.lockBtn[Math.Min(played, 10)].GetComponentInParent<Image>().sprite);
         Assert.Equal(played >= 10, levels.InfinityTest.activeSelf);
         levels.SelectedLvl(level);
         Host.Frame();

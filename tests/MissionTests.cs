@@ -110,6 +110,24 @@ public class MissionTests : GameTest
         Assert.Equal(count.ToString(), mission.enemyCount.text);
     }
 
+    [Theory]
+    [InlineData(11)]
+    [InlineData(12)]
+    public void ProgressiveLevelTalliesItsCountedDownTimeAndSaves(int level)
+    {
+        Mission(level, 10);
+        Host.Run(2.5f);
+        KillEnemies();
+        Host.Run(11.5f);
+        LevelCompleteController tally = Find<LevelCompleteController>();
+        int time = int.Parse(tally.timeBonus.text);
+        Assert.InRange(time, 20, 27);
+        Assert.Equal(new[] { "100", "100", "3", (200 + time).ToString(), "3" },
+            new[] { tally.LevelBonus.text, tally.helathBonus.text, tally.killBonus.text, tally.TotalCoins.text, tally.TotalKills.text });
+        Assert.Equal((3, 200 + time), (PlayerPrefs.GetInt("TotalKills"), PlayerPrefs.GetInt("TotalCoins")));
+        Assert.True(tally.homeBtn.activeSelf);
+    }
+
     static LevelCompleteController WinLevel1()
     {
         Mission(1);
