@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Shows one menu screen at a time: a state's screen is the Resources prefab of the state's name, made under
-/// the manager. The states left behind are kept for OnBack.
+/// the manager. The states left behind are kept for OnBack. The popup and the reward screen are overlays.
+/// A screen belongs to the scene it was shown in.
 /// </summary>
 public class MenuManager : SingeltonBase<MenuManager>
 {
@@ -25,6 +26,7 @@ public class MenuManager : SingeltonBase<MenuManager>
 
     private GameObject currentScreen;
     private GameObject rewardScreen;
+    private GameObject popupScreen;
     private Stack<MenuStates> previousStates = new Stack<MenuStates>();
 
     void Start()
@@ -35,8 +37,34 @@ public class MenuManager : SingeltonBase<MenuManager>
         }
     }
 
+    void OnEnable()
+    {
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDisable()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
+    // Another scene loaded: the screens shown in the last one go, with the states left behind.
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        Destroy(currentScreen);
+        Destroy(popupScreen);
+        DestroyRewardScreen();
+        previousStates.Clear();
+    }
+
     public void LoadMenu(MenuStates state)
     {
+        // The popup is shown over the current screen, which stays; it is not part of the back stack.
+        if (state == MenuStates.POPUP)
+        {
+            Destroy(popupScreen);
+            popupScreen = ShowScreen(state.ToString());
+            return;
+        }
         if (currentScreen != null)
         {
             previousStates.Push(currentState);

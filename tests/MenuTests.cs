@@ -44,8 +44,6 @@ public class MenuTests : GameTest
     public void MainMenuOtherButtonsAndMainmenusStart()
     {
         Open();
-        Find<MainMenuController>().OnPopUp();
-        Assert.Equal(S.POPUP, Menu.currentState);
         TextWriter console = Console.Out;
         var shown = new StringWriter();
         Console.SetOut(shown);
@@ -55,6 +53,21 @@ public class MenuTests : GameTest
         new GameObject().AddComponent<Mainmenus>().onStart();
         Host.Frame();
         Assert.Equal("Photon", Scene);
+    }
+
+    [Theory]
+    [InlineData("OnCancel")]
+    [InlineData("OnContinue")]
+    public void PopupOpensOverTheMainMenuWhichStays(string button)
+    {
+        Open();
+        Find<MainMenuController>().OnPopUp();
+        Host.Frame();
+        Find<PopUpController>().SendMessage(button);
+        Host.Run(3.1f);
+        Assert.Equal(S.MAINMENU, Menu.currentState);
+        Assert.NotNull(Find<MainMenuController>());
+        Assert.Equal(button == "OnContinue", Menu.bgSound.isPlaying);
     }
 
     [Theory]

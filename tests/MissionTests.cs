@@ -173,16 +173,18 @@ public class MissionTests : GameTest
         Host.Run(3f);
         LevelController mission = Find<LevelController>();
         Assert.Equal(2, GameConstants.selectedLevel);
+        Assert.Null(Find<LoadingController>());
 
         Player.GetComponent<AiController>().EnemyHitWithBullet(GameObject.FindGameObjectWithTag("Enemy"), 999);
         Assert.True(Player.GetComponent<PlayerController>().AmIDead);
         Assert.False(Find<MainMenuManger>().hud.activeSelf);
-        Assert.Equal(S.POPUP, Menu);
         Host.Frame();
         Find<PopUpController>().OnContinueTutorialMode();
         Assert.False(mission.levels[1].activeSelf);
         Assert.Equal(S.LEVELFAIL, Menu);
-        Host.Frame();
+        Assert.False(MenuManager.Instance.bgSound.isPlaying);
+        Host.Run(3.1f);
+        Assert.True(MenuManager.Instance.bgSound.isPlaying);
         LevelCompleteController failed = Find<LevelCompleteController>();
         Assert.Equal(kept, new[] { failed.LevelBonus.text, failed.helathBonus.text, failed.timeBonus.text, failed.killBonus.text, failed.TotalCoins.text });
         Assert.Equal(coins, PlayerPrefs.GetInt("TotalCoins"));

@@ -100,6 +100,7 @@ namespace UnityEngine
             sceneName = name;
             scenes.TryGetValue(name, out Action build);
             Build(build);
+            SceneManagement.SceneManager.RaiseSceneLoaded();
         }
 
         public static void Run(float seconds)

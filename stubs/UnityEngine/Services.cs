@@ -185,10 +185,17 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { this.name = name; }
     }
 
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
+        // Raised once a loaded scene's objects have woken, before their Start.
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        static SceneManager() { Host.OnReset += () => sceneLoaded = null; }
+
         public static void LoadScene(string sceneName) { Host.pendingScene = sceneName; }
         public static Scene GetActiveScene() { return new Scene(Host.sceneName); }
+        internal static void RaiseSceneLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
     }
 }
 
