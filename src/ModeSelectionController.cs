@@ -46,9 +46,16 @@ public class ModeSelectionController : MonoBehaviour
 
     public void OnPlay()
     {
+        // Without a network the offline match starts instead, for no gems: LOADING takes its offline
+        // branch.
+        if (Application.internetReachability == NetworkReachability.NotReachable)
+        {
+            GameConstants.isOffLineMode = true;
+            MenuManager.Instance.LoadMenu(MenuManager.MenuStates.LOADING);
+        }
         // Online play costs 100 gems. Without enough, the gems screen slides in instead of loading
         // the Photon scene.
-        if (PreferenceManager.getGems()>=100)
+        else if (PreferenceManager.getGems()>=100)
         {
             PreferenceManager.setGems(PreferenceManager.getGems()-100);
             // Missions and the offline match leave offline mode set; the online match is not offline.
@@ -62,7 +69,7 @@ public class ModeSelectionController : MonoBehaviour
             GemsScreen.SetActive(true);
             LeanTween.moveLocalY(GemsScreen, 0, 1f);
         }
-        // Cleared in both branches.
+        // Cleared in every branch.
         GameConstants.isTutorialMode = false;
     }
 

@@ -69,6 +69,28 @@ public class OfflineMatchTests : GameTest
     }
 
     [Fact]
+    public void OnlineButtonWithoutNetworkStartsTheOfflineMatchForNoGems()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        PreferenceManager.setLevelsPlayed(5);
+        PreferenceManager.setGems(150);
+        Host.LoadScene("Menu");
+        Host.Frame();
+        Find<MainMenuController>().OnPlay();
+        Host.Frame();
+        Find<ModeSelectionController>().OnPlay();
+        Host.Run(2.1f);
+        Assert.Equal("OffLineMode", SceneManager.GetActiveScene().name);
+        Assert.Equal(10, GameObject.FindGameObjectsWithTag("Enemy").Length);
+        Assert.Equal(150, PreferenceManager.getGems());
+        menu = Find<MainMenuManger>();
+        player = GameObject.FindGameObjectWithTag("Player");
+        Kill(10);
+        Assert.True(menu.LeaderBoard.activeSelf);
+        Assert.Equal("+50", menu.LeaderBoard.GetComponent<ResultScreenController>().gems.text);
+    }
+
+    [Fact]
     public void ResultSavesScoreHidesPlayerAndShowsAdLater()
     {
         PlayerPrefs.SetInt("PlayerScore", 40);

@@ -58,6 +58,7 @@ namespace UnityEngine
             PlayerPrefs.Restart();
             Errors.Clear();
             Application.OpenedURLs.Clear();
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             sceneName = "";
             pendingScene = null;
             Social.Restart();

@@ -128,10 +128,14 @@ namespace UnityEngine
         }
     }
 
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
     public static class Application
     {
         public static readonly List<string> OpenedURLs = new List<string>();
         public static string identifier { get; set; } = "com.game.app";
+        // Host setting: the device's network, reachable unless the host says otherwise.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url)
         {
