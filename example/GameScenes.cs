@@ -10,7 +10,10 @@ using UnityEngine.UI;
 
 public static class GameScenes
 {
-    public static readonly string[] CharacterNames = { "Stickman", "Ninja", "Soldier", "Cowboy", "Robber", "Punk" };
+    public static readonly string[] CharacterNames =
+    {
+        "Stickman", "Ninja", "Soldier", "Cowboy", "Robber", "Punk", "Mathew", "Terrorist", "Mr.Skele", "SSG", "Tourist"
+    };
 
     static readonly WeaponInfo.weaponName[] GunNames =
     {
@@ -295,7 +298,11 @@ public static class GameScenes
         menu.bgSound.Play();
         CharacterInfoManager characters = new GameObject("CharacterInfoManager").AddComponent<CharacterInfoManager>();
         characters.characters = CharacterNames.Select(name => new CharacterInfo { Player = Resources.Load(name) as GameObject }).ToArray();
-        new GameObject("InAppHandler").AddComponent<InAppHandler>();
+        // The billing handler is placed once, as the game's first scene would: it keeps itself across scenes.
+        if (Object.FindObjectOfType<InAppHandler>() == null)
+        {
+            new GameObject("InAppHandler").AddComponent<InAppHandler>();
+        }
         // LevelSelectionController.OnInfinite hides the TutorialScript's leaderboard panel.
         TutorialScript tutorial = new GameObject("Tutorial").AddComponent<TutorialScript>();
         tutorial.LeaderBoard = Child(tutorial.gameObject, "LeaderBoard", false);

@@ -15,6 +15,13 @@ public class CharacterSelectionController : MonoBehaviour
 
     private int shownCharacter;
 
+    // The purchase of each sold character, by its index; InAppHandler unlocks it once the purchase is verified.
+    private static readonly System.Action[] purchases =
+    {
+        null, null, null, null, InAppHandler.Purchase_Char1, InAppHandler.Purchase_Char, InAppHandler.Purchase_Char2,
+        InAppHandler.Purchase_Char3, InAppHandler.Purchase_Char4, InAppHandler.Purchase_Char5, InAppHandler.Purchase_Char6
+    };
+
     void Start()
     {
         ShowCharacter(PreferenceManager.SelectedCharacter);
@@ -29,6 +36,19 @@ public class CharacterSelectionController : MonoBehaviour
     public void OnSwipePrevious()
     {
         ShowCharacter((shownCharacter + CharacterCount() - 1) % CharacterCount());
+    }
+
+    /// <summary>
+    /// The buy action: starts the purchase of the locked character shown. Once the purchase is paid and
+    /// verified, the character is unlocked and shown again, which selects it.
+    /// </summary>
+    public void OnBuy()
+    {
+        if (!PreferenceManager.IsCharacterUnlocked(shownCharacter))
+        {
+            InAppHandler.InAppSuccess += () => ShowCharacter(shownCharacter);
+            purchases[shownCharacter]();
+        }
     }
 
     public void UpdateGems()

@@ -196,6 +196,7 @@ public class InAppHandler : MonoBehaviour
         // arrives.
         InAppFailed();
         InAppFailed = delegate { };
+        InAppSuccess = delegate { };
         SingeltonBase<MenuManager>.Instance.DestroyIAPScreen();
 
     }
@@ -299,9 +300,10 @@ public class InAppHandler : MonoBehaviour
         }
 
         InAppSuccess();
-        // All subscribers are cleared after each success, so listeners must subscribe again before
+        // Both lists are cleared after each purchase result, so listeners must subscribe again before
         // every purchase.
         InAppSuccess = delegate { };
+        InAppFailed = delegate { };
 
 
     }

@@ -48,8 +48,8 @@ public class PropsTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, 30, 4, "Punk", 0)]
-    [InlineData(0, 30, 5, "Punk", 5)]
+    [InlineData(0, 30, 9, "Tourist", 0)]
+    [InlineData(0, 30, 10, "Tourist", 10)]
     [InlineData(3, -30, 5, "Robber", 3)]
     public void SwipeOntoSoldCharacterSelectsItOnlyOnceUnlocked(int selected, float dx, int unlocked, string shown, int nowSelected)
     {

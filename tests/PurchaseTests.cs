@@ -41,25 +41,48 @@ public class PurchaseTests : GameTest
         Assert.Equal(1, Count("Business:Punk:cbr.ch1:99"));
     }
 
-    [Theory]
-    [InlineData(false, 0, 0, 2, null)]
-    [InlineData(true, 2000, 2, 0, "+1000")]
-    public void GemsButtonTwiceGrantsOnlyWhatIsPaidAndRunsEachResultOnce(bool paid, int gems, int successes, int failures, string reward)
+    [Fact]
+    public void UnpaidThenPaidGemsPurchaseGrantsOnceAfterMenuLoadedAgain()
     {
-        if (paid) GoogleIAB.MarkPaidForTest(InAppHandler.InAppID_Gems);
+        Host.LoadScene("Menu");
+        Host.Run(0.2f);
         ModeSelectionController mode = OpenGemsScreen();
-        for (int i = 0; i < 2; i++)
-        {
-            mode.InAppBtn();
-            Host.Run(0.2f);
-        }
+        mode.InAppBtn();
+        Host.Run(0.2f);
+        GoogleIAB.MarkPaidForTest(InAppHandler.InAppID_Gems);
+        mode.InAppBtn();
+        Host.Run(0.2f);
         Assert.False(mode.GemsScreen.activeSelf);
-        Assert.Equal(gems, PreferenceManager.getGems());
-        Assert.Equal(gems.ToString(), mode.gemsCount.text);
-        Assert.Equal(successes, Count("GetGems:IAP:Success"));
-        Assert.Equal(successes, Count("Business:Gems:cbr.gems:99"));
-        Assert.Equal(failures, Count("GetGems:IAP:Failed"));
-        Assert.Equal(reward, Find<RewardScreenController>()?.gemsText.text);
+        Assert.Equal(1000, PreferenceManager.getGems());
+        Assert.Equal("1000", mode.gemsCount.text);
+        Assert.Equal(1, Count("GetGems:IAP:Success"));
+        Assert.Equal(1, Count("Business:Gems:cbr.gems:99"));
+        Assert.Equal(1, Count("GetGems:IAP:Failed"));
+        Assert.Equal("+1000", Find<RewardScreenController>().gemsText.text);
+    }
+
+    // A locked character unpaid, then paid; a free character has nothing to buy.
+    [Theory]
+    [InlineData(5, false, 0, 3, 1)]
+    [InlineData(5, true, 1, 5, 0)]
+    [InlineData(2, false, 0, 2, 0)]
+    public void BuyActionBuysTheShownLockedCharacterOnlyWhenPaid(int shown, bool paid, int unlocked, int selected, int failures)
+    {
+        if (paid) GoogleIAB.MarkPaidForTest(InAppHandler.InAppID_Char);
+        PreferenceManager.setLevelsPlayed(5);
+        Host.LoadScene("Menu");
+        Host.Frame();
+        Find<MainMenuController>().OnPlay();
+        Host.Run(0.2f);
+        CharacterSelectionController selection = Find<CharacterSelectionController>();
+        for (int i = 0; i < shown; i++) selection.OnSwipeNext();
+        int failed = 0;
+        InAppHandler.InAppFailed += () => failed++;
+        selection.OnBuy();
+        Host.Run(0.2f);
+        Assert.Equal(unlocked, PlayerPrefs.GetInt("CharacterUnlocked" + shown));
+        Assert.Equal(selected, PreferenceManager.SelectedCharacter);
+        Assert.Equal(failures, failed);
     }
 
     [Theory]
