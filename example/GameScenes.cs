@@ -461,9 +461,8 @@ public static class GameScenes
     }
 
     /// <summary>
-    /// The online match: the storm eye, the bots' manager and the spectating list. Photon's part, spawning the
-    /// local player and the bots, is done here by the host: the player with setPlayerBehavior, three bots
-    /// with setNPCInfo.
+    /// The online match: the storm eye, the bots' manager, the spectating list, the weapon spawn points with
+    /// the pickups, and the game's spawner of the player and the bots.
     /// </summary>
     static void PhotonScene()
     {
@@ -498,31 +497,15 @@ public static class GameScenes
         damage.stormSource = storm.AddComponent<AudioSource>();
         damage.stormSounds = Clips("storm", 2);
         area.stormShield.AddComponent<CollisionObserver>().healthDec = damage;
-        new GameObject("NetworkSpawner").AddComponent<NetworkSpawner>();
-    }
-}
-
-/// <summary>
-/// Photon's part of the online scene: spawns the local player and, once its scripts have started, gives
-/// it the player role; then three bots that join in the current phase.
-/// </summary>
-public class NetworkSpawner : MonoBehaviour
-{
-    public int bots = 3;
-
-    IEnumerator Start()
-    {
-        GameObject player = Instantiate(Resources.Load(GameScenes.CharacterNames[PreferenceManager.SelectedCharacter]) as GameObject, Vector3.zero, Quaternion.identity);
-        player.GetComponent<PlayerInputController>().isLocal = true;
-        yield return null;
-        player.GetComponent<PlayerBehaviorController>().setPlayerBehavior();
-        for (int i = 0; i < bots; i++)
+        WeaponSpawnController weaponSpawn = new GameObject("WeaponSpawnController").AddComponent<WeaponSpawnController>();
+        weaponSpawn.points = Enumerable.Range(0, 6).Select(i =>
         {
-            GameObject bot = Instantiate(Resources.Load(GameScenes.CharacterNames[i + 1]) as GameObject, new Vector3(i * 3f - 3f, 0f, 10f), Quaternion.identity);
-            bot.GetComponent<AiController>().isEnemy = true;
-            bot.GetComponent<PlayerController>().playerData.isSandBoxPl = GameConstants.sandBoxMode;
-            bot.AddComponent<BotBehaviorController>();
-            bot.GetComponent<PlayerBehaviorController>().setNPCInfo();
-        }
+            GameObject point = Child(weaponSpawn.gameObject, "Point" + i);
+            point.transform.position = new Vector3(i * 4f - 10f, 0f, 5f);
+            return point;
+        }).ToArray();
+        weaponSpawn.weapons = new[] { "AK_gun", "Pistol_stickman", "CrossBow", "Flame_thrower", "GernadeLauncher", "RocketLauncher" }
+            .Select(name => Resources.Load(name) as GameObject).ToArray();
+        new GameObject("NetworkSpawner").AddComponent<NetworkSpawner>();
     }
 }

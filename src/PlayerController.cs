@@ -25,11 +25,16 @@ public class PlayerController : MonoBehaviour
     public AudioSource healthAndFireExtinguisherPickUp;
 
     /// <summary>
-    /// The player is dead: the HUD hides and the death popup opens.
+    /// The player is dead: the HUD hides and the death popup opens. Online, the lost match ranks the
+    /// player by the enemies left, as the offline match does.
     /// </summary>
     public void PlayerDeath(GameObject attacker)
     {
         AmIDead = true;
+        if (!GameConstants.isOffLineMode)
+        {
+            playerData.pRank = GameConstants.aliveCount;
+        }
         MainMenuManger menu = FindObjectOfType<MainMenuManger>();
         if (menu)
         {

@@ -24,6 +24,7 @@ public class CombatTests : GameTest
 
     AiController Online()
     {
+        Host.LoadScene("Menu");
         Host.LoadScene("Photon");
         Host.Run(1f);
         player = GameObject.FindGameObjectWithTag("Player");

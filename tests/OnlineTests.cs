@@ -1,3 +1,4 @@
+using System.Linq;
 using JalriTec;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,7 @@ public class OnlineTests : GameTest
     // The online scene with a 3 s pre-match countdown, run for the given time.
     static AreaChange Match(float seconds, int bots = 3)
     {
+        Host.LoadScene("Menu");
         Host.LoadScene("Photon");
         Find<MainMenuManger>().preMatchTime = 3;
         Find<NetworkSpawner>().bots = bots;
@@ -87,6 +89,55 @@ public class OnlineTests : GameTest
         Assert.Equal(Color.red, botRole.name.color);
         Assert.Equal(3, Find<NPCManager>().npcs.Count);
         Assert.Equal(3, GameConstants.aliveCount);
+    }
+
+    [Fact]
+    public void MasterLaysOutTheMatchWeaponsAtTheirPointsForPickUp()
+    {
+        Host.LoadScene("Menu");
+        Host.LoadScene("Photon");
+        WeaponSpawnController spawn = Find<WeaponSpawnController>();
+        foreach (GameObject weapon in spawn.weapons) weapon.tag = "Respawn";
+        Host.Run(0.1f);
+        GameObject[] pickups = GameObject.FindGameObjectsWithTag("Respawn");
+        Assert.Equal(3, pickups.Length);
+        Assert.Equal(spawn.getWeaponPairs().Select(p => spawn.points[p.positionNumber].transform.position), pickups.Select(p => p.transform.position));
+        pickups[0].SendMessage("OnTriggerEnter", Tagged("Player").GetComponent<Collider>());
+        Assert.False(pickups[0].activeSelf);
+    }
+
+    // Result screen, Menu, Play, online again: the second match has its own countdown, storm and bots.
+    [Fact]
+    public void EachMatchFromTheMenuBeginsInItsSandboxPhaseAndALossRanksByBotsLeft()
+    {
+        PreferenceManager.setLevelsPlayed(5);
+        PreferenceManager.setGems(250);
+        Host.LoadScene("Menu");
+        for (int match = 0; match < 2; match++)
+        {
+            Host.Frame();
+            Find<MainMenuController>().OnPlay();
+            Host.Frame();
+            Find<ModeSelectionController>().OnPlay();
+            Host.Run(8.5f);
+            AreaChange area = Find<AreaChange>();
+            Assert.Equal("2", Find<MainMenuManger>().timerText.text);
+            Assert.False(area.stormShield.activeSelf);
+            Assert.Equal(3, GameConstants.aliveCount);
+            Host.Run(4f);
+            Assert.True(area.stormShield.activeSelf);
+            GameObject player = Tagged("Player");
+            Tagged("NPC").GetComponent<AiController>().GetHit(1, 100f, player);
+            player.GetComponent<AiController>().GetHit(1, 100f, null);
+            Host.Frame();
+            Find<PopUpController>().OnContinue();
+            Host.Frame();
+            ResultScreenController result = Find<ResultScreenController>();
+            Assert.Equal(("2", "+40"), (result.rankLabel.text, result.gems.text));
+            result.OnMenu();
+            Host.Frame();
+        }
+        Assert.Equal(130, PreferenceManager.getGems());
     }
 
     [Fact]

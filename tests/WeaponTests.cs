@@ -12,12 +12,10 @@ public class WeaponTests : GameTest
 
     void Play(bool offline)
     {
-        if (offline)
-        {
-            Host.LoadScene("Menu");
-            Host.Frame();
-        }
+        Host.LoadScene("Menu");
+        Host.Frame();
         Host.LoadScene(offline ? "OffLineMode" : "Photon");
+        if (!offline) Find<WeaponSpawnController>().percentPointsToCover = 0; // only the pickups a test makes
         Host.Run(3.1f);
         player = GameObject.FindGameObjectWithTag("Player");
         ammo = player.GetComponent<AmmoController>();
