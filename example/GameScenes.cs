@@ -1,7 +1,6 @@
 // The host's part of the scenes and prefabs: scene files and art are not part of the scripts, so each scene
 // is built here as blank placeholder GameObjects holding the game's own components, wired as the scripts
 // expect. Used by the start (Program.cs) and by the tests.
-using System.Collections;
 using System.Linq;
 using CnControls;
 using JalriTec;
