@@ -193,10 +193,11 @@ public class InAppHandler : MonoBehaviour
         }
 
         // This is raised for every failure, including Already Owned, before any restore result
-        // arrives.
+        // arrives; Already Owned keeps the success listeners for the restore that follows.
         InAppFailed();
         InAppFailed = delegate { };
-        InAppSuccess = delegate { };
+        if (!error.Contains("Item Already Owned"))
+            InAppSuccess = delegate { };
         SingeltonBase<MenuManager>.Instance.DestroyIAPScreen();
 
     }

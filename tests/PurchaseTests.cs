@@ -115,19 +115,33 @@ public class PurchaseTests : GameTest
     [Fact]
     public void ItemAlreadyOwnedFailsAndRestoresTheOwnedCharacter()
     {
+        PreferenceManager.setLevelsPlayed(5);
         Host.LoadScene("Menu");
         Host.Run(0.2f);
         GoogleIAB.MarkPaidForTest(InAppHandler.InAppID_Char1);
         InAppHandler.Purchase_Char1();
         Host.Run(0.2f);
         PlayerPrefs.DeleteKey("CharacterUnlocked4");
-        int failures = 0;
+        int failures = 0, successes = 0;
         InAppHandler.InAppFailed += () => failures++;
-        InAppHandler.Purchase_Char1();
+        Find<MainMenuController>().OnPlay();
+        Host.Run(0.2f);
+        CharacterSelectionController selection = Find<CharacterSelectionController>();
+        for (int i = 0; i < 4; i++) selection.OnSwipeNext();
+        selection.OnBuy();
         Host.Run(0.2f);
         Assert.Equal(1, failures);
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterUnlocked4"));
+        Assert.Equal(4, PreferenceManager.SelectedCharacter);
         Assert.Equal(2, Count("Business:Robber:cbr.ch2:99"));
+
+        // Any other failure drops the success listener: the next restore's success finds none.
+        InAppHandler.InAppSuccess += () => successes++;
+        InAppHandler.Purchase_Char();
+        Host.Run(0.2f);
+        InAppHandler.Purchase_Char1();
+        Host.Run(0.2f);
+        Assert.Equal((0, 3), (successes, Count("Business:Robber:cbr.ch2:99")));
     }
 
     [Theory]
