@@ -16,6 +16,7 @@ public class PopUpController : MonoBehaviour
 
     public void OnContinue()
     {
+        movePopBackForcfully();
         MainMenuManger manager = FindObjectOfType<MainMenuManger>();
         if(manager != null)
             manager.onCancelContinue();
@@ -36,6 +37,7 @@ public class PopUpController : MonoBehaviour
 
     public void OnContinueOffLine()
     {
+        movePopBackForcfully();
         MainMenuManger manager = FindObjectOfType<MainMenuManger>();
         if (manager != null)
             manager.OnCancelSpectatingOfLineMode();
@@ -44,6 +46,7 @@ public class PopUpController : MonoBehaviour
     
     public void OnContinueTutorialMode()
     {
+        movePopBackForcfully();
         // Level n sits at levels[n - 1]; levels above 10 skip this step.
         if (GameConstants.selectedLevel <=10)
         {

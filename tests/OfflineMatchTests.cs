@@ -14,7 +14,8 @@ public class OfflineMatchTests : GameTest
     {
         Host.LoadScene("Menu");
         Host.Frame();
-        Host.LoadScene(scene);
+        if (scene == "TutorialMode") Find<MainMenuController>().OnPlay(); // a mission from Play
+        else Host.LoadScene(scene);
         Host.Run(seconds);
         menu = Find<MainMenuManger>();
         result = menu.LeaderBoard.GetComponent<ResultScreenController>();
@@ -157,23 +158,31 @@ public class OfflineMatchTests : GameTest
         Assert.False(storm.stormShield.activeSelf);
     }
 
+    // Cancel first, or Continue straight away: either way the popup has slid out as the next screen shows.
     [Theory]
     [InlineData("OffLineMode", "OnCancelOffLine", "OnContinueOffLine", true)]
     [InlineData("Photon", "OnCancel", "OnContinue", true)]
-    [InlineData("OffLineMode", "movePopBackForcfully", "OnContinueOffLine", false)]
-    public void DeathPopupSlidesOutThenLeadsToResult(string scene, string slide, string next, bool stopsMusic)
+    [InlineData("TutorialMode", null, "OnContinueTutorialMode", false)]
+    [InlineData("OffLineMode", null, "OnContinueOffLine", false)]
+    [InlineData("Photon", null, "OnContinue", false)]
+    public void DeathPopupSlidesOutThenLeadsToResult(string scene, string slide, string next, bool silent)
     {
         PopUpController popup = Die(scene, 0);
         AudioSource music = MenuManager.Instance.bgSound;
-        popup.SendMessage(slide);
+        if (slide != null)
+        {
+            popup.SendMessage(slide);
+            Host.Run(1f);
+            Assert.Equal(-2068f, popup.transform.localPosition.x, 2);
+            Assert.False(menu.hud.activeSelf);
+            Assert.Equal(silent, !music.isPlaying);
+        }
+        popup.SendMessage(next);
         Host.Run(1f);
         Assert.Equal(-2068f, popup.transform.localPosition.x, 2);
-        Assert.False(menu.hud.activeSelf);
-        Assert.Equal(stopsMusic, !music.isPlaying);
-        popup.SendMessage(next);
-        Host.Run(2.9f);
-        Assert.True(menu.LeaderBoard.activeSelf);
-        Assert.Equal(stopsMusic, !music.isPlaying);
+        Assert.True(scene == "TutorialMode" ? MenuManager.Instance.currentState == MenuManager.MenuStates.LEVELFAIL : menu.LeaderBoard.activeSelf);
+        Host.Run(1.9f);
+        Assert.Equal(silent, !music.isPlaying);
         Host.Run(0.2f);
         Assert.True(music.isPlaying);
     }
