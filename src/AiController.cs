@@ -276,9 +276,8 @@ public class AiController : MonoBehaviour
 
 	public void OnTriggerEnter(Collider col)
 	{
-		if (col.tag.Equals ("Player")) {
-			// A player entering the trigger starts the chase. It is not checked whether the bot is
-			// already dead.
+		if (col.tag.Equals ("Player") && !isDead) {
+			// A player entering the trigger starts the chase, unless the bot is already dead.
 			botState = BotState.Chase;
 		}
 	}
@@ -482,7 +481,7 @@ public class AiController : MonoBehaviour
         healthEffect(100.0f);
         JalriTec.GameUtils.EnemyBulletDamage(GetComponent<JalriTec.Stats>(), 100.0f);
 
-        if (botStats.health <= 0)
+        if (botStats.health <= 0 && !isDead)
         {
             botState = BotState.Death;
             botAnim.enabled = false;
@@ -557,7 +556,7 @@ public class AiController : MonoBehaviour
         healthEffect(100.0f);
         JalriTec.GameUtils.EnemyBulletDamage(GetComponent<JalriTec.Stats>(), 100.0f);
 
-        if (botStats.health <= 0)
+        if (botStats.health <= 0 && !isDead)
         {
             botState = BotState.Death;
             botAnim.enabled = false;

@@ -203,20 +203,30 @@ public class CombatTests : GameTest
         Assert.True(sound.mute && !sound.enabled);
     }
 
+    // Hits go on past death, and the player then walks into the corpse's trigger.
     [Theory]
-    [InlineData(false, 1)]
-    [InlineData(true, 0)]
-    public void DeathIsHandedOnOnceAndABulletOnTheDeadChangesNothing(bool storm, int kills)
+    [InlineData("bullet", 1)]
+    [InlineData("rpg", 1)]
+    [InlineData("gernade", 1)]
+    [InlineData("storm", 0)]
+    public void DeathIsHandedOnOnceAndAHitOnTheDeadChangesNothing(string death, int kills)
     {
         var bot = Online();
         int alive = GameConstants.aliveCount;
-        if (storm) Storm(bot, "OnTriggerExit");
-        else for (int i = 0; i < 5; i++) bot.EnemyHitWithBullet(player, 30f);
+        if (death == "storm") Storm(bot, "OnTriggerExit");
+        for (int i = 0; i < 5; i++)
+            if (death == "bullet") bot.EnemyHitWithBullet(player, 30f);
+            else if (death == "rpg") bot.EnemyHitWithRpg(player);
+            else if (death == "gernade") bot.EnemyHitWithGernade(player);
         Host.Run(30f);
-        if (!storm) Assert.Equal(-20, bot.botStats.health);
+        Vector3 at = bot.transform.position;
+        bot.SendMessage("OnTriggerEnter", Body);
+        Host.Run(1f);
+        if (death == "bullet") Assert.Equal(-20, bot.botStats.health);
         Assert.True(bot.playerRagdollObject.activeSelf);
+        Assert.Equal((AiController.BotState.Death, at), (bot.botState, bot.transform.position));
         Assert.Equal(alive - 1, GameConstants.aliveCount);
-        Assert.Equal(kills, GameConstants.playerKillCount);
+        Assert.Equal((kills, kills), (GameConstants.playerKillCount, PlayerPrefs.GetInt("AchievementONLINEKILLS")));
     }
 
     [Theory]
