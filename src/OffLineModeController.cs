@@ -69,8 +69,8 @@ public class OffLineModeController : MonoBehaviour {
             yield return new WaitForSeconds(1);
             enemyCount.text = GameConstants.aliveCount.ToString();
             killCount.text = GameConstants.playerKillCount.ToString();
-            // Rank follows the enemies left: 4 alive gives rank 4. At 0 it is forced to 1.
-            playerController.playerData.pRank = GameConstants.aliveCount;
+            // The player ranks after the enemies left: 4 alive gives rank 5. At 0 it is forced to 1.
+            playerController.playerData.pRank = GameConstants.aliveCount + 1;
             if (GameConstants.aliveCount == 0)
             {
                 playerController.playerData.pRank = 1;

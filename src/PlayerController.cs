@@ -26,14 +26,14 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// The player is dead: the HUD hides and the death popup opens. Online, the lost match ranks the
-    /// player by the enemies left, as the offline match does.
+    /// player after the enemies left, as the offline match does.
     /// </summary>
     public void PlayerDeath(GameObject attacker)
     {
         AmIDead = true;
         if (!GameConstants.isOffLineMode)
         {
-            playerData.pRank = GameConstants.aliveCount;
+            playerData.pRank = GameConstants.aliveCount + 1;
         }
         MainMenuManger menu = FindObjectOfType<MainMenuManger>();
         if (menu)

@@ -61,7 +61,7 @@ public class OfflineMatchTests : GameTest
         Kill(7);
         Assert.Equal("3", match.enemyCount.text);
         Assert.Equal("7", match.killCount.text);
-        Assert.Equal(3, player.GetComponent<PlayerController>().playerData.pRank);
+        Assert.Equal(4, player.GetComponent<PlayerController>().playerData.pRank);
         Kill(3);
         Assert.Equal("0", match.enemyCount.text);
         Assert.False(menu.hud.activeSelf);
@@ -97,7 +97,7 @@ public class OfflineMatchTests : GameTest
         PlayerPrefs.SetInt("PlayerScore", 40);
         Die("OffLineMode", 7).OnContinueOffLine();
         Host.Frame();
-        Assert.Equal("3", result.rankLabel.text);
+        Assert.Equal("4", result.rankLabel.text);
         Assert.Equal(47, PlayerPrefs.GetInt("PlayerScore"));
         Assert.Equal(47, PlayerPrefs.GetInt("TotalKills"));
         Assert.False(player.activeSelf);
@@ -115,7 +115,6 @@ public class OfflineMatchTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, "+50", 150)]
     [InlineData(2, "+40", 140)]
     [InlineData(3, "+30", 130)]
     [InlineData(4, "+20", 120)]
@@ -124,7 +123,7 @@ public class OfflineMatchTests : GameTest
     public void GemsGoByRank(int rank, string shown, int gems)
     {
         PreferenceManager.setGems(100);
-        Die("OffLineMode", 10 - rank).OnContinueOffLine();
+        Die("OffLineMode", 11 - rank).OnContinueOffLine();
         Host.Frame();
         Assert.Equal(shown, result.gems.text);
         Assert.Equal(gems, PreferenceManager.getGems());

@@ -133,11 +133,11 @@ public class OnlineTests : GameTest
             Find<PopUpController>().OnContinue();
             Host.Frame();
             ResultScreenController result = Find<ResultScreenController>();
-            Assert.Equal(("2", "+40"), (result.rankLabel.text, result.gems.text));
+            Assert.Equal(("3", "+30"), (result.rankLabel.text, result.gems.text));
             result.OnMenu();
             Host.Frame();
         }
-        Assert.Equal(130, PreferenceManager.getGems());
+        Assert.Equal(110, PreferenceManager.getGems());
     }
 
     [Fact]
