@@ -46,9 +46,22 @@ public class CharacterSelectionController : MonoBehaviour
     {
         if (!PreferenceManager.IsCharacterUnlocked(shownCharacter))
         {
-            InAppHandler.InAppSuccess += () => ShowCharacter(shownCharacter);
+            // Removed first, so the screen listens once however often it is pressed.
+            InAppHandler.InAppSuccess -= ShowPurchasedCharacter;
+            InAppHandler.InAppSuccess += ShowPurchasedCharacter;
             purchases[shownCharacter]();
         }
+    }
+
+    private void ShowPurchasedCharacter()
+    {
+        ShowCharacter(shownCharacter);
+    }
+
+    // A screen that is gone no longer listens for a purchase result.
+    void OnDestroy()
+    {
+        InAppHandler.InAppSuccess -= ShowPurchasedCharacter;
     }
 
     public void UpdateGems()

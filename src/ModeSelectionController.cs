@@ -116,17 +116,33 @@ public class ModeSelectionController : MonoBehaviour
     {
         InAppHandler.Purchase_Gems();
 		GAManager.Instance.LogDesignEvent("GetGems:IAP:Clicked");
-        // The success handler sets GemsIAP so the reward screen shows the purchase amount.
-        InAppHandler.InAppSuccess += (() => {
-            gemsCount.text = PreferenceManager.getGems().ToString();
-            MenuManager.Instance.LoadRewardScreen();
-            PlayerPrefs.SetInt("GemsIAP", 1);
+        // Removed first, so a screen listens once however often it is pressed.
+        InAppHandler.InAppSuccess -= OnGemsPurchased;
+        InAppHandler.InAppSuccess += OnGemsPurchased;
+        InAppHandler.InAppFailed -= OnGemsPurchaseFailed;
+        InAppHandler.InAppFailed += OnGemsPurchaseFailed;
+    }
 
-			GAManager.Instance.LogDesignEvent("GetGems:IAP:Success");
-        });
-        InAppHandler.InAppFailed += (() => {
-			GAManager.Instance.LogDesignEvent("GetGems:IAP:Failed");
-        });
+    // The success handler sets GemsIAP so the reward screen shows the purchase amount.
+    void OnGemsPurchased()
+    {
+        gemsCount.text = PreferenceManager.getGems().ToString();
+        MenuManager.Instance.LoadRewardScreen();
+        PlayerPrefs.SetInt("GemsIAP", 1);
+
+        GAManager.Instance.LogDesignEvent("GetGems:IAP:Success");
+    }
+
+    void OnGemsPurchaseFailed()
+    {
+        GAManager.Instance.LogDesignEvent("GetGems:IAP:Failed");
+    }
+
+    // A screen that is gone no longer listens for a purchase result.
+    void OnDestroy()
+    {
+        InAppHandler.InAppSuccess -= OnGemsPurchased;
+        InAppHandler.InAppFailed -= OnGemsPurchaseFailed;
     }
 
     public void OnBack(bool flag=false)

@@ -48,6 +48,7 @@ public class PurchaseTests : GameTest
         Host.Run(0.2f);
         ModeSelectionController mode = OpenGemsScreen();
         mode.InAppBtn();
+        mode.InAppBtn();
         Host.Run(0.2f);
         GoogleIAB.MarkPaidForTest(InAppHandler.InAppID_Gems);
         mode.InAppBtn();
