@@ -40,9 +40,8 @@ namespace JalriTec
 				m_OrigRotationS = shield.rotation;
 				m_OrigScaleS 	= shield.localScale;
 			}
-			// The original parent is read from the weapon, so weapon must be assigned before this
-			// call.
-			m_OrigParent = weapon.transform.parent;
+			// The original parent is read from the weapon, or from the shield when there is no weapon.
+			m_OrigParent = weapon ? weapon.transform.parent : shield ? shield.parent : null;
 		}
 		
 		public void drop (Vector3? position = null) // drop weapon/shield
