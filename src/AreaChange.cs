@@ -56,7 +56,7 @@ public class AreaChange : MonoBehaviour {
         transitionScale.enabled = true;
         stormEyeInfo.text = "Circle shrinking";
         stormEyeTimer.text = timer.ToString();
-        while (timer > 0) {
+        while (timer > 0 && stormEyeShrink) {
             yield return new WaitForSeconds(1f);
             if (stormEyeShrink) {
                 timer--;

@@ -34,7 +34,6 @@ public class HealthDecremental : MonoBehaviour {
             }
             if (playerObject != null && GameConstants.shouldStartStormEye) {
                 if (isInRadius == false) {
-                    GameConstants.stormEyeFlag = true;
                     stromEyeSource.mute = false;
                     var playerAnim = playerObject.GetComponent<PlayerAnimatorController>();
                     if (playerAnim) {
@@ -46,6 +45,7 @@ public class HealthDecremental : MonoBehaviour {
                     }
                     setCamLight(false);
                 } else {
+                    GameConstants.stormEyeFlag = true;
                     setCamLight(true);
                 }
             }

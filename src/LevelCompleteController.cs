@@ -148,7 +148,7 @@ public class LevelCompleteController : MonoBehaviour
 													   "onupdatetarget", gameObject, "onupdate", "TotalCoinsBonusAnimation"));
                 // Runs whatever the bonuses are; its target index depends on how many bonus drops
                 // ran before it.
-                Invoke("DropCoinAfterDelay", 4.3f);
+                Invoke("DropCoinAfterDelay", 5.3f);
                 Invoke("PlayCoinSound", 5.3f);
                 // Shows this level's kill count, not the saved running total.
                 iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", GameConstants.playerKillCount, "delay", 6f, "time", 1f, "easetype", iTween.EaseType.linear,

@@ -49,12 +49,11 @@ public class LevelSelectionController : MonoBehaviour
     // # Methods
     public void SelectedLvl(int lvl)
     {
-        stopBgMusic();
-
         // Level lvl is playable when lockBtn[lvl - 1] is hidden. Example: level 3 checks
         // lockBtn[2].
         if (!lockBtn[lvl - 1].activeSelf)
         {
+            stopBgMusic();
             GameConstants.selectedLevel = lvl;
             SceneManager.LoadScene("TutorialMode");
             LoadingImage.SetActive(true);

@@ -207,6 +207,11 @@ public class WeaponInfo : MonoBehaviour {
 						col.GetComponentInParent<AmmoController>().CrossBowAmmo += ammoCount;
 
 					}
+
+					if(name == weaponName.FireExtinguisher)
+					{
+						col.GetComponentInParent<AmmoController>().flameThrowerAmmoCount += ammoCount;
+					}
 					
 					// HealthKit adds no ammo here; it only plays its sound.
 					if(name == weaponName.HealthKit || name == weaponName.FireExtinguisher)

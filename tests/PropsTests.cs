@@ -88,7 +88,7 @@ public class PropsTests : GameTest
         audio.attack1Sounds = audio.attackHitSounds = new AudioClip[0];
         audio.playAttack1Sound();
         audio.playAttackHitSound();
-        Assert.Matches("^attack[01] hit[01] block0$", Names(audio.m_Audio));
+        Assert.Matches("^attack[01] hit[01] block[01]$", Names(audio.m_Audio));
         Assert.Equal("block1", Names(audio.DanceSource));
         foreach (string play in ("PlayAssualtReload PlayFlameReload PlayPistolReload PlayRocketReload PlayGernadeReload PlayCrossBowReload FlameReload1 " +
             "pistolReload2 pistolReload3 PlayGernadeDrop PlayRocketDrop PlayAssaultDrop PlayCrossBowDrop PlayPistolDrop PlayFlameDrop PlayHealthFillSound").Split(' '))

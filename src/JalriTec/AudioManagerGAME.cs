@@ -110,7 +110,7 @@ namespace JalriTec
                 // Volume is forced to full on the shared m_Audio, so later one-shots from it also
                 // play at 1.
                 this.m_Audio.volume = 1f;
-                this.m_Audio.PlayOneShot(attackBlockSounds[0]);
+                this.m_Audio.PlayOneShot(attackBlockSounds[randInt]);
 			}
 		}
 
