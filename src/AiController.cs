@@ -346,10 +346,9 @@ public class AiController : MonoBehaviour
                 }
                 
             }
-            // The float casts keep the ratio fractional, e.g. 40 / 100 gives 0.4. Integer division
+            // The float cast keeps the ratio fractional, e.g. 40 / 100 gives 0.4. Integer division
             // would give 0. initialHealth is the health read in Start, not a fixed 100.
-            float remap = (float)botStats.health / (float)initialHealth;
-            healthUI.scaleX = remap;
+            healthUI.scaleX = (float)botStats.health / initialHealth;
         }
         else
         {
@@ -467,8 +466,7 @@ public class AiController : MonoBehaviour
             }
             m_AudioMan.playAttackHitSound();
 
-            float remap = (float)botStats.health / (float)initialHealth;
-            healthUI.scaleX = remap;
+            healthUI.scaleX = (float)botStats.health / initialHealth;
         }
 
     }
@@ -536,8 +534,7 @@ public class AiController : MonoBehaviour
 
         }
 
-        float remap = (float)botStats.health / (float)initialHealth;
-        healthUI.scaleX = remap;
+        healthUI.scaleX = (float)botStats.health / initialHealth;
 
     }
 
@@ -611,8 +608,7 @@ public class AiController : MonoBehaviour
 
         }
 
-        float remap = (float)botStats.health / (float)initialHealth;
-        healthUI.scaleX = remap;
+        healthUI.scaleX = (float)botStats.health / initialHealth;
 
     }
 
@@ -675,19 +671,19 @@ public class AiController : MonoBehaviour
         // Splits the rounded damage into a tens part and a units part for the two text meshes,
         // e.g. 37 gives "3" and "7", and 100 gives "10" and "0". Convert.ToInt32 rounds to the
         // nearest integer, so 29.6 shows as "3" and "0".
-        int damageText1 = Convert.ToInt32(damage) / 10;
-        int damageText2 = Convert.ToInt32(damage) % 10;
+        int damageTens = Convert.ToInt32(damage) / 10;
+        int damageUnits = Convert.ToInt32(damage) % 10;
 
 
         
        
 
-        damageObject = Instantiate(damgePrefab, DamagePos.transform.position, Quaternion.identity) as GameObject;
+        damageObject = Instantiate(damgePrefab, DamagePos.transform.position, Quaternion.identity);
         damageObject.transform.SetParent(gameObject.transform);
         DamageText = damageObject.GetComponent<TextMesh>();
         DamageChildText = damageObject.transform.GetChild(0).GetComponent<TextMesh>();
-        DamageText.text = damageText1.ToString();
-        DamageChildText.text = damageText2.ToString();
+        DamageText.text = damageTens.ToString();
+        DamageChildText.text = damageUnits.ToString();
 
         
 

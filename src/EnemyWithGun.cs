@@ -6,12 +6,12 @@ using JalriTec;
 {
    
 	public FireController fireController;
-	Stats enemyHealth;
+	Stats enemyStats;
 	
 
 	void Start () 
 	{
-		enemyHealth = GetComponent<Stats>();
+		enemyStats = GetComponent<Stats>();
 		// The sound starts playing muted, so StartFiring only has to unmute it.
 		fireController.firingSound.mute = true;
 		fireController.firingSound.Play ();
@@ -27,7 +27,7 @@ using JalriTec;
 	void Update () 
 	{
 		// Runs every frame once health is below 1, keeping the dead enemy's gun silent.
-		if(enemyHealth.health<1)
+		if(enemyStats.health<1)
 		{
 			fireController.firingSound.enabled=false;
 

@@ -36,10 +36,10 @@ public class FlameEffect : MonoBehaviour
         {
 						// Leaving the flame stops the effect on any PlayerControl found in the
 						// parents.
-						JalriTec.PlayerControl animator = other.gameObject.GetComponentInParent<JalriTec.PlayerControl>();
-						if(animator)
+						JalriTec.PlayerControl playerControl = other.gameObject.GetComponentInParent<JalriTec.PlayerControl>();
+						if(playerControl)
 						{
-							animator.stopFlameEffect();
+							playerControl.stopFlameEffect();
 						}
 					}
 	}

@@ -88,11 +88,11 @@ public class GernadeController : MonoBehaviour {
 		collider.enabled = true;
 		for (int i=0; i<10; i++) {
 			yield return new WaitForEndOfFrame();
-			Vector3 temp=collider.size;
-			temp.x++;
-			temp.y++;
-			temp.z++;
-			collider.size=temp;
+			Vector3 size=collider.size;
+			size.x++;
+			size.y++;
+			size.z++;
+			collider.size=size;
 			
 		}
 	}

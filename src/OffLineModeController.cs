@@ -16,7 +16,7 @@ public class OffLineModeController : MonoBehaviour {
     public SmoothFollow2 smoothFollow2;
 
     public bl_MiniMap miniMap;
-    bool flag = true;
+    bool matchRunning = true;
 
     public MainMenuManger mainMenuManager;
     void Awake()
@@ -64,7 +64,7 @@ public class OffLineModeController : MonoBehaviour {
     IEnumerator UpdateDelay()
     {
         yield return new WaitForEndOfFrame();
-        while(flag)
+        while(matchRunning)
         {
             yield return new WaitForSeconds(1);
             enemyCount.text = GameConstants.aliveCount.ToString();
@@ -77,8 +77,8 @@ public class OffLineModeController : MonoBehaviour {
                 MainMenuManger menu = FindObjectOfType<MainMenuManger>();
                 menu.hud.SetActive(false);
                 menu.GameComplete();
-                // Clearing flag stops the loop, so GameComplete runs only once.
-                flag = false;
+                // Clearing matchRunning stops the loop, so GameComplete runs only once.
+                matchRunning = false;
                
             }
         }

@@ -17,20 +17,16 @@ public class PhotonListContainer : MonoBehaviour {
     {
         // Rebuilt from scratch each time. Every NPC object needs a bl_MiniMapItem.
         p_views.Clear();
-        GameObject[] gm = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject go in gm)
+        foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player"))
         {
-            PhotonView pv = go.GetComponent<PhotonView>();
-            p_views.Add(pv);
+            p_views.Add(go.GetComponent<PhotonView>());
 
         }
 
-        GameObject[] gmNPC = GameObject.FindGameObjectsWithTag("NPC");
-        foreach (GameObject go1 in gmNPC)
+        foreach (GameObject npc in GameObject.FindGameObjectsWithTag("NPC"))
         {
-            PhotonView pv = go1.GetComponent<PhotonView>();
-            p_views.Add(pv);
-            go1.GetComponent<bl_MiniMapItem>().SetIcon(marker);
+            p_views.Add(npc.GetComponent<PhotonView>());
+            npc.GetComponent<bl_MiniMapItem>().SetIcon(marker);
         }
     }
 
@@ -53,10 +49,10 @@ public class PhotonListContainer : MonoBehaviour {
             if(p_views[i].viewID.ToString() == p_viewId)
             {
                 smoothFol.target = p_views[i].gameObject.transform;
-                PlayerController p = p_views[i].gameObject.GetComponent<PlayerController>();
-                if(p)
+                PlayerController playerController = p_views[i].gameObject.GetComponent<PlayerController>();
+                if(playerController)
                 {
-                    name = p.playerData.playerName;
+                    name = playerController.playerData.playerName;
                 }
                 
             }

@@ -14,9 +14,9 @@ public class StormEyeController : MonoBehaviour
 
     void Start()
     {
-        float x = Random.Range(-1 * maxValueForRandom, maxValueForRandom);
         float z = Random.Range(-1 * maxValueForRandom, maxValueForRandom);
-        changeArea.centrePoint.localPosition = new Vector3(z,changeArea.centrePoint.localPosition.y,x);
+        float x = Random.Range(-1 * maxValueForRandom, maxValueForRandom);
+        changeArea.centrePoint.localPosition = new Vector3(x,changeArea.centrePoint.localPosition.y,z);
         StartCoroutine(controller());
     }
 
