@@ -162,14 +162,13 @@ public class LevelCompleteController : MonoBehaviour
             }
             else
             {
-                LevelBonus.text = 100.ToString();
+                LevelBonus.text = levelBonusValue.ToString();
                 helathBonus.text = healthPreValue.ToString();
                 timeBonus.text = timePreValue.ToString();
                 killBonus.text = killPreValue.ToString();
                 // levelBonusValue still holds its initial 100 here, since only the success branch
                 // can set it to 0.
-                int tempCoin = (int)levelBonusValue + healthPreValue + timePreValue;
-                TotalCoins.text = tempCoin.ToString();
+                TotalCoins.text = (levelBonusValue + healthPreValue + timePreValue).ToString();
                 TotalKills.text = killPreValue.ToString();
             }
             // Both branches show the level-end ad 0.8 s after the screen starts.
@@ -312,10 +311,10 @@ public class LevelCompleteController : MonoBehaviour
     /// </summary>
     public void DeatroyHealthBars()
     {
-        GameObject[] nameTags = GameObject.FindGameObjectsWithTag("HealthBars");
-        foreach (GameObject obj in nameTags)
+        GameObject[] healthBars = GameObject.FindGameObjectsWithTag("HealthBars");
+        foreach (GameObject healthBar in healthBars)
         {
-            Destroy(obj);
+            Destroy(healthBar);
         }
     }
     public void OnShowLeaderboard()

@@ -224,11 +224,11 @@ public class LevelController : MonoBehaviour
 
     public void DeatroyHealthBars()
     {
-        GameObject[] hValue = GameObject.FindGameObjectsWithTag("HealthBars");
+        GameObject[] healthBars = GameObject.FindGameObjectsWithTag("HealthBars");
 
-        for (int j = 0; j < hValue.Length; j++)
+        for (int j = 0; j < healthBars.Length; j++)
         {
-            Destroy(hValue[j]);
+            Destroy(healthBars[j]);
         }
     }
 
@@ -238,8 +238,7 @@ public class LevelController : MonoBehaviour
     /// </summary>
     public void PlayPlayerEntrySound()
     {
-        int rnd = Random.Range(0, 5);
-        playerBlastSource.PlayOneShot(PlayerBlastClips[rnd]);
+        playerBlastSource.PlayOneShot(PlayerBlastClips[Random.Range(0, 5)]);
     }
 
     public void EnableLevel()
@@ -265,8 +264,7 @@ public class LevelController : MonoBehaviour
             FindObjectOfType<InventoryButtonData>().gunInventory = mainMenuManager.gunController;
         }
 
-        Quaternion rot = levelDef.player.transform.rotation;
-        follow.transform.rotation = rot;
+        follow.transform.rotation = levelDef.player.transform.rotation;
         
         // The kill target comes from LevelsDef.NoOfEnemies, not from the length of the enemies
         // array.
@@ -387,27 +385,27 @@ public class LevelController : MonoBehaviour
     /// </summary>
     public void SpawnEnemies()
     {
-        int level = (GameConstants.selectedLevel - GameConstants.progressiveLevel);
+        int enemiesToSpawn = (GameConstants.selectedLevel - GameConstants.progressiveLevel);
         int bonusCount = 0;
-        if (level % 2 == 0)
+        if (enemiesToSpawn % 2 == 0)
         {
-            level += GameConstants.progressiveLevelEnemyStartCount;
+            enemiesToSpawn += GameConstants.progressiveLevelEnemyStartCount;
         }
         else
         {
-            level -= 1;
-            level += GameConstants.progressiveLevelEnemyStartCount;
+            enemiesToSpawn -= 1;
+            enemiesToSpawn += GameConstants.progressiveLevelEnemyStartCount;
         }
         // The bonus is the uncapped count rounded down to tens, so enemies keep getting tougher
         // after their number stops at 12.
-        bonusCount = level / 10;
+        bonusCount = enemiesToSpawn / 10;
         bonusCount *= 10;
-        if (level > 12)
+        if (enemiesToSpawn > 12)
         {
-            level = 12;
+            enemiesToSpawn = 12;
         }
-        GameConstants.aliveCount = level;
-        for (int i = 0; i < level; i++)
+        GameConstants.aliveCount = enemiesToSpawn;
+        for (int i = 0; i < enemiesToSpawn; i++)
         {
             //Prepare some position and rotation for this enemy and get data
             int rnd = Random.Range(0, enemiesProgressiveLevelPos.points.Length);

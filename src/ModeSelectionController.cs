@@ -145,15 +145,15 @@ public class ModeSelectionController : MonoBehaviour
         InAppHandler.InAppFailed -= OnGemsPurchaseFailed;
     }
 
-    public void OnBack(bool flag=false)
+    public void OnBack(bool afterReward=false)
     {
         // Slides this screen to local Y -1227 and makes the online button pressable again.
         LeanTween.moveLocalY(gameObject, -1227, 1);
 
         FindObjectOfType<CharacterSelectionController>().OnlineBtn.GetComponent<Button>().interactable = true;
 
-		// flag is true when closing after a reward, so no cancel event is logged.
-		if (!flag)
+		// afterReward is true when closing after a reward, so no cancel event is logged.
+		if (!afterReward)
 		{
 			GAManager.Instance.LogDesignEvent("GetGems:Cancel");
 		}

@@ -13,7 +13,7 @@ public class ResultScreenController : MonoBehaviour
     public Text rankLabel;
     public Text gems;
 
-    int totalScore;
+    int matchScore;
     int previousScore;
 
     // # Methods
@@ -25,23 +25,23 @@ public class ResultScreenController : MonoBehaviour
         {
             FindObjectOfType<AreaChange>().stormShield.SetActive(false);
         }
-        GameObject myObject = GameObject.FindGameObjectWithTag("Player");
+        GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
 
         // With no Player-tagged object, rank shows 0, no gems are granted and both scores stay 0.
-        if (myObject)
+        if (playerObject)
         {
-            PlayerController player = myObject.GetComponent<PlayerController>();
+            PlayerController player = playerObject.GetComponent<PlayerController>();
             rankLabel.text = player.playerData.pRank.ToString();
             
             previousScore = PlayerPrefs.GetInt("PlayerScore", 0);
-            totalScore = player.playerData.pScore;
+            matchScore = player.playerData.pScore;
             // PlayerScore and TotalKills both become the saved total plus this match's score.
             // Example: 40 saved plus 6 gives 46.
-            PlayerPrefs.SetInt("PlayerScore", (totalScore + previousScore));
-            PlayerPrefs.SetInt("TotalKills", (totalScore + previousScore));
+            PlayerPrefs.SetInt("PlayerScore", (matchScore + previousScore));
+            PlayerPrefs.SetInt("TotalKills", (matchScore + previousScore));
 
             // Hidden after reading, so a later tag lookup will not find it.
-            myObject.SetActive(false);
+            playerObject.SetActive(false);
 
             // Gems by rank: 1→50, 2→40, 3→30, 4→20, 5→10, any other rank →5.
             if (player.playerData.pRank == 1)
@@ -90,7 +90,7 @@ public class ResultScreenController : MonoBehaviour
         }
 		GAManager.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "USM", "Start", "MatchOver", 0);
         Invoke("showLevelEndWithDelay", 0.8f);
-        int playerScore = totalScore + previousScore;
+        int playerScore = matchScore + previousScore;
         // The leaderboard gets the cumulative total; nothing is sent when it is 0.
         if (playerScore > 0)
         {
