@@ -162,12 +162,12 @@ public class InventoryGunController : MonoBehaviour
     [PunRPC]
     public void increaseHealth(string data)
     {
-        float h = JsonController.GetValueFromJSON<float>(data);
+        float healthAmount = JsonController.GetValueFromJSON<float>(data);
         var stats = GetComponent<Stats>();
-        GameUtils.IncreaseHealth(stats, h);
+        GameUtils.IncreaseHealth(stats, healthAmount);
         if (healthUI)
         {
-            float normalisedValue = ((float)stats.health / (float)GetComponent<PlayerAnimatorController>().initialHealth);
+            float normalisedValue = ((float)stats.health / GetComponent<PlayerAnimatorController>().initialHealth);
             healthUI.scaleX = normalisedValue;
             Vector3 scaleVal = FindObjectOfType<HudContol>().playerHealth.localScale;
             scaleVal.x = normalisedValue;

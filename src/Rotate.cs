@@ -16,16 +16,16 @@ public class Rotate : MonoBehaviour {
 	public bool isFirstAidBag;
 	public float speed = 100;
 	private float AnimationScale = 1.3f;
-	private float AnimationSpeed = .5f;
+	private float AnimationDuration = .5f;
 
 	// Use this for initialization
 	void Start () 
 	{
 		if(isFirstAidBag)
 		{
-			// Pulses between the scale held at Start and 1.3 times it. AnimationSpeed is the
-			// duration of each half-cycle in seconds, not a rate.
-			LeanTween.scale(gameObject, gameObject.transform.localScale*AnimationScale, AnimationSpeed).setLoopPingPong ();
+			// Pulses between the scale held at Start and 1.3 times it. AnimationDuration is the
+			// duration of each half-cycle in seconds.
+			LeanTween.scale(gameObject, gameObject.transform.localScale*AnimationScale, AnimationDuration).setLoopPingPong ();
 		}
 	
 	}

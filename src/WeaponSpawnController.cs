@@ -29,7 +29,7 @@ public class WeaponSpawnController : MonoBehaviour {
 
         // Truncates, e.g. 50% of 7 points gives 3; the value must stay within 0..100 or the loop
         // below cannot end.
-        int numToCover = (int)(((float)percentPointsToCover / 100f) * points.Length);
+        int numToCover = (int)((percentPointsToCover / 100f) * points.Length);
 
 
         List<int> usedNumbers = new List<int>();
@@ -73,11 +73,11 @@ public class WeaponSpawnController : MonoBehaviour {
 
     private void spawnWeapon(int weaponNum, int positionNum) {
 
-        Vector3 tempPos = points[positionNum].transform.position;
+        Vector3 spawnPosition = points[positionNum].transform.position;
         Quaternion tempRot = points[positionNum].transform.rotation;
 
         // The prefab's own rotation is used, not the point's.
-        GameObject gun = (GameObject)Instantiate(weapons[weaponNum], tempPos , weapons[weaponNum].transform.rotation );
+        GameObject gun = Instantiate(weapons[weaponNum], spawnPosition , weapons[weaponNum].transform.rotation );
     }
        
 }

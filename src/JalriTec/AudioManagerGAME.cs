@@ -83,9 +83,8 @@ namespace JalriTec
 			// An empty array plays nothing instead of throwing on the index.
 			if (attack1Sounds.Length>0)
 			{
-				int arrayCount = attack1Sounds.Length;
 				// Random.Range with ints excludes the upper bound, so 3 clips give indices 0 to 2.
-				int randInt = Random.Range(0,arrayCount);
+				int randInt = Random.Range(0,attack1Sounds.Length);
 				m_Audio.PlayOneShot(attack1Sounds[randInt]);
 
 			}
@@ -95,8 +94,7 @@ namespace JalriTec
 		{
 			if(attackHitSounds.Length > 0)
 			{
-				int arrayCount = attackHitSounds.Length;
-				int randInt = Random.Range(0, arrayCount);
+				int randInt = Random.Range(0, attackHitSounds.Length);
 				m_Audio.PlayOneShot(attackHitSounds[randInt]);
 			}
 		}
@@ -105,8 +103,7 @@ namespace JalriTec
 		{
 			if(attackBlockSounds.Length > 0)
 			{
-				int arrayCount = attackBlockSounds.Length;
-                int randInt = Random.Range(0, arrayCount);
+                int randInt = Random.Range(0, attackBlockSounds.Length);
                 // Volume is forced to full on the shared m_Audio, so later one-shots from it also
                 // play at 1.
                 this.m_Audio.volume = 1f;

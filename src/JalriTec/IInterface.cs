@@ -10,7 +10,7 @@ namespace JalriTec {
 
 	public interface IEquipable
 	{
-		void setEquipment(Equipment es);
+		void setEquipment(Equipment equipment);
 	}
 
 	/// <summary>
