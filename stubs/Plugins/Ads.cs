@@ -7,11 +7,7 @@ public enum AdTypes { Banner, Interstitial, Video, Rewarded }
 
 namespace Tapdaq
 {
-    public class TDVideoReward
-    {
-        public string name = "Gems";
-        public int amount = 100;
-    }
+    public class TDVideoReward { }
 }
 
 public class TapdaqManager

@@ -212,7 +212,7 @@ namespace UnityEngine
             if (value is null) return null;
             if (value is Object o) return map.TryGetValue(o, out object clone) ? clone : o;
             Type type = value.GetType();
-            if (!type.IsValueType && map.TryGetValue(value, out object done)) return done;
+            if (!type.IsValueType && map.TryGetValue(value, out object copied)) return copied;
             if (value is Array array)
             {
                 var copy = (Array)array.Clone();

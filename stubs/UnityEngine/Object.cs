@@ -147,14 +147,14 @@ namespace UnityEngine
             return m;
         }
 
-        internal static MethodInfo Find(Type type, string name, int args)
+        internal static MethodInfo Find(Type type, string name, int argCount)
         {
-            var key = (type, name, args);
+            var key = (type, name, argCount);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 foreach (MethodInfo mi in t.GetMethods(flags))
-                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == args) { found = mi; break; }
+                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == argCount) { found = mi; break; }
             methods[key] = found;
             return found;
         }
