@@ -158,37 +158,37 @@ public class CombatTests : GameTest
     public void GernadeExplodesHurtsWhatItHitsAndIsGone()
     {
         var bot = Offline(5f);
-        var o = new GameObject("Gernade");
-        var g = o.AddComponent<GernadeController>();
-        g.body = GameScenes.Child(o, "Body");
-        g.explosionParticle = GameScenes.Child(o, "Blast", false);
-        g.explosionSound = o.AddComponent<AudioSource>();
-        g.collider = o.AddComponent<BoxCollider>();
-        g.collider.enabled = false;
+        var grenadeObject = new GameObject("Gernade");
+        var grenade = grenadeObject.AddComponent<GernadeController>();
+        grenade.body = GameScenes.Child(grenadeObject, "Body");
+        grenade.explosionParticle = GameScenes.Child(grenadeObject, "Blast", false);
+        grenade.explosionSound = grenadeObject.AddComponent<AudioSource>();
+        grenade.collider = grenadeObject.AddComponent<BoxCollider>();
+        grenade.collider.enabled = false;
         Host.Run(2.7f);
-        Assert.True(g.body.activeSelf);
+        Assert.True(grenade.body.activeSelf);
         Host.Run(0.4f);
-        Assert.True(!g.body.activeSelf && g.explosionSound.isPlaying && g.explosionParticle.activeSelf && g.collider.enabled);
-        Assert.Equal(11f, g.collider.size.x);
+        Assert.True(!grenade.body.activeSelf && grenade.explosionSound.isPlaying && grenade.explosionParticle.activeSelf && grenade.collider.enabled);
+        Assert.Equal(11f, grenade.collider.size.x);
         var part = GameScenes.Child(bot.gameObject, "Part");
         part.tag = "gernade";
-        g.SendMessage("OnTriggerEnter", part.AddComponent<BoxCollider>());
-        g.SendMessage("OnTriggerEnter", Body);
+        grenade.SendMessage("OnTriggerEnter", part.AddComponent<BoxCollider>());
+        grenade.SendMessage("OnTriggerEnter", Body);
         Assert.True(bot.isDead);
         Assert.Equal(70, Health);
         Host.Run(1.3f);
-        Assert.True(g == null);
+        Assert.True(grenade == null);
     }
 
     [Fact]
     public void BotGunIsMutedUntilItFiresAndSilentOnceDead()
     {
         var bot = Offline(5f);
-        var o = bot.gameObject;
-        var gun = o.AddComponent<FireController>();
-        gun.player = o;
-        var sound = gun.firingSound = o.AddComponent<AudioSource>();
-        o.AddComponent<EnemyWithGun>().fireController = gun;
+        var botObject = bot.gameObject;
+        var gun = botObject.AddComponent<FireController>();
+        gun.player = botObject;
+        var sound = gun.firingSound = botObject.AddComponent<AudioSource>();
+        botObject.AddComponent<EnemyWithGun>().fireController = gun;
         Host.Frame();
         Assert.True(sound.isPlaying && sound.mute);
         bot.SendMessage("StartFiring");

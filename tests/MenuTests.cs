@@ -24,7 +24,6 @@ public class MenuTests : GameTest
         if (play) { Find<MainMenuController>().OnPlay(); Host.Frame(); }
     }
 
-    // Jobs 1 to 8 in order; the rules folded in.
     [Theory]
     [InlineData(0, true, S.LOADING)]
     [InlineData(4, true, S.LOADING)]

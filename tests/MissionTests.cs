@@ -6,7 +6,7 @@ using S = MenuManager.MenuStates;
 
 public class MissionTests : GameTest
 {
-    static S Menu => MenuManager.Instance.currentState;
+    static S MenuState => MenuManager.Instance.currentState;
 
     static LevelController Mission(int level, int played = 0)
     {
@@ -39,32 +39,32 @@ public class MissionTests : GameTest
         mission.joystick.axes = new Vector2(1f, 1f);
         GameConstants.playerKillCount = 5;
         Host.Frame();
-        GameObject p = Player;
+        GameObject player = Player;
         Assert.True(def.gameObject.activeSelf);
         Assert.Equal(0f, mission.joystick.axes.x);
-        Assert.Equal(new Vector3(4f, 0f, 2f), p.transform.position);
+        Assert.Equal(new Vector3(4f, 0f, 2f), player.transform.position);
         Assert.Equal(new Vector3(4f, 3f, -4f), Find<SmoothFollow2>().transform.position);
-        Assert.Equal(new Object[] { p.transform, p, p.GetComponent<InventoryGunController>(), p.GetComponent<Stats>(), p.GetComponent<PlayerInputController>() },
+        Assert.Equal(new Object[] { player.transform, player, player.GetComponent<InventoryGunController>(), player.GetComponent<Stats>(), player.GetComponent<PlayerInputController>() },
             new Object[] { Find<SmoothFollow2>().target, Find<bl_MiniMap>().Target, mission.mainMenuManager.gunController, mission.playerHealth, mission.playerInputController });
         Assert.Equal(2, GameConstants.aliveCount);
         Assert.Equal(chute ? 0.5f : 1f, Time.timeScale);
-        Assert.Equal(chute, p.GetComponent<PlayerFallAnimationControl>().parachute.activeSelf);
+        Assert.Equal(chute, player.GetComponent<PlayerFallAnimationControl>().parachute.activeSelf);
         Assert.Equal(enemyChutes, def.enemies[0].Parachute.activeSelf);
         Assert.Equal((quit, quit), (mission.QuitBtn.activeSelf, mission.DanceBtn.activeSelf));
         Host.Run(2.1f);
         Assert.Equal(firstEnemySpeed, def.enemies[0].GetComponent<Animator>().speed);
-        Assert.Equal(!chute, p.GetComponent<PlayerInputController>().isLocal);
+        Assert.Equal(!chute, player.GetComponent<PlayerInputController>().isLocal);
         Host.Run(5f);
-        Assert.True(p.GetComponent<PlayerInputController>().isLocal);
+        Assert.True(player.GetComponent<PlayerInputController>().isLocal);
         Assert.Equal(1f, Time.timeScale);
         Assert.InRange(mission.MinTime, 20f, 27f);
         Assert.Equal(("2", "0"), (mission.enemyCount.text, mission.playerKillCount.text));
 
         KillEnemies();
         Host.Run(2.9f);
-        Assert.NotEqual(S.LEVELCOMPLETE, Menu);
+        Assert.NotEqual(S.LEVELCOMPLETE, MenuState);
         Host.Run(0.2f);
-        Assert.Equal(S.LEVELCOMPLETE, Menu);
+        Assert.Equal(S.LEVELCOMPLETE, MenuState);
         Assert.True(Find<TutorialScript>().LeaderBoard.activeSelf);
         Host.Run(5f);
         Assert.Equal(1, Social.Progress("LEVELS"));
@@ -83,9 +83,9 @@ public class MissionTests : GameTest
         Assert.True(boat.enabled);
         Assert.False(gun.gun.activeSelf);
         Assert.False(mission.hud.gameObject.activeSelf);
-        Assert.NotEqual(S.LEVELCOMPLETE, Menu);
+        Assert.NotEqual(S.LEVELCOMPLETE, MenuState);
         Host.Run(8f);
-        Assert.Equal(S.LEVELCOMPLETE, Menu);
+        Assert.Equal(S.LEVELCOMPLETE, MenuState);
         Assert.InRange(Vector3.Distance(boat.transform.position, Find<ShowEscapePoint>().transform.position), 0f, 1f);
         Assert.Equal(1, Social.Progress("LEVELS"));
     }
@@ -181,7 +181,7 @@ public class MissionTests : GameTest
         Host.Frame();
         Find<PopUpController>().OnContinueTutorialMode();
         Assert.False(mission.levels[1].activeSelf);
-        Assert.Equal(S.LEVELFAIL, Menu);
+        Assert.Equal(S.LEVELFAIL, MenuState);
         Assert.False(MenuManager.Instance.bgSound.isPlaying);
         Host.Run(3.1f);
         Assert.True(MenuManager.Instance.bgSound.isPlaying);
@@ -225,7 +225,7 @@ public class MissionTests : GameTest
         Assert.Equal(savedPlayed, PreferenceManager.getLevelsPlayed());
         Assert.Equal(nextLevel, GameConstants.selectedLevel);
         Assert.Equal(online, PreferenceManager.getIsOnlineMode());
-        Assert.Equal(opened, Menu);
+        Assert.Equal(opened, MenuState);
         Assert.Equal(opened == S.RATEUS, board.activeSelf);
     }
 }

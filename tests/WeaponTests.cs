@@ -32,10 +32,10 @@ public class WeaponTests : GameTest
         return pickup;
     }
 
-    static int Ammo(AmmoController a, N name) => name switch
+    static int Ammo(AmmoController ammoController, N name) => name switch
     {
-        N.AK47 => a.AmmoCount, N.Pistol => a.pistleAmmo, N.CrossBow => a.CrossBowAmmo,
-        N.RocketLauncher => a.RocketAmmo, N.Gernade => a.GernadeAmmo, _ => a.flameThrowerAmmoCount
+        N.AK47 => ammoController.AmmoCount, N.Pistol => ammoController.pistleAmmo, N.CrossBow => ammoController.CrossBowAmmo,
+        N.RocketLauncher => ammoController.RocketAmmo, N.Gernade => ammoController.GernadeAmmo, _ => ammoController.flameThrowerAmmoCount
     };
 
     [Fact]
